@@ -1,0 +1,11 @@
+using System.Collections.ObjectModel;
+
+namespace BraraTia.SoundMaker.Preview
+{
+    /// <summary>
+    /// プレビュープレイヤのコレクション
+    /// </summary>
+    public class PreviewPlayerCollectionCafe : Collection<PreviewPlayerCafe>
+    {
+    }
+}
