@@ -1,9 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
-using BraraTia.SoundMaker.Library;
-using BraraTia.ToolDevelopmentKit.Common;
 using MELRATRO.ProtocolSound;
-using MELRATRO.ProtocolSound.Library;
 using ToolSoundFusedMode = MELRATRO.ProtocolSound.ToolSoundFusedMode;
 using ToolSoundEffectType = MELRATRO.ProtocolSound.ToolSoundEffectType;
 

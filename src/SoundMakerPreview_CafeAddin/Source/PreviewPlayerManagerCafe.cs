@@ -1,9 +1,6 @@
 using System;
-using BraraTia.SoundFoundation.Enums;
 using BraraTia.SoundFoundation.Projects;
-using BraraTia.SoundFoundation.Windows.Controls;
 using BraraTia.SoundMaker.Preview.MCS;
-using BraraTia.SoundMaker.Preview.PRS;
 
 namespace BraraTia.SoundMaker.Preview
 {

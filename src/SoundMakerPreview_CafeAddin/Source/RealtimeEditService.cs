@@ -1,10 +1,5 @@
 using BraraTia.SoundMaker.Preview;
-using BraraTia.SoundMaker.Preview.MCS.Common;
-using BraraTia.SoundMaker.Preview.MCS.Editor;
 using BraraTia.SoundFoundation.Projects;
-using BraraTia.SoundFoundation.Undo;
-using BraraTia.SoundFoundation.Serialization;
-using BraraTia.SoundMaker.UndoServices;
 using BraraTia.SoundFoundation.FileFormats;
 using BraraTia.SoundFoundation.FileFormats.BraraTiaIntermediate;
 using BraraTia.SoundFoundation.Windows.Forms;

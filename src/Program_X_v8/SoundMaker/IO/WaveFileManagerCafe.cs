@@ -240,9 +240,9 @@ namespace BraraTia.SoundMaker.FileFormats
                 }
             }
 
-            public int GetWaveDataAddr(int channel)
+            public long GetWaveDataAddr(int channel)
             {
-                return this.waveDataPtrArray[channel].AddrOfPinnedObject().ToInt32();
+                return this.waveDataPtrArray[channel].AddrOfPinnedObject().ToInt64();
             }
 
             public void Invalidate()

@@ -32,7 +32,7 @@ namespace BraraTia.Cafe.Preview.MCS.Tool
         #region Property
         public override uint Channel
         {
-            get { return this._baseChannel; }
+            get { return _baseChannel; }
         }
         #endregion
 

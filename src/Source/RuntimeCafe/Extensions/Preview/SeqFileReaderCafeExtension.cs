@@ -23,7 +23,7 @@ namespace BraraTia.SoundMaker
             Ensure.Argument.True( commandOffset >= 0 );
 
             // ポインタから命令を取得
-            var pointer = reader.GetBaseAddress().ToInt32();
+            var pointer = reader.GetBaseAddress().ToInt64();
             var commandByte1 = Marshal.ReadByte( (System.IntPtr)( pointer + commandOffset + 0 ) ); // トラックを割り当て実行した命令
             var commandByte2 = Marshal.ReadByte( (System.IntPtr)( pointer + commandOffset + 1 ) );
             var commandByte3 = Marshal.ReadByte( (System.IntPtr)( pointer + commandOffset + 2 ) );

@@ -1,6 +1,6 @@
 using System;
 
-using BraraTia.SoundMaker.FileFormats.WaveFileManagerCafe;
+using static BraraTia.SoundMaker.FileFormats.WaveFileManagerCafe;
 using BraraTia.SoundRuntime;
 
 namespace BraraTia.SoundMaker.Preview

@@ -1,8 +1,5 @@
 using System.Linq;
 
-using BraraTia.SoundFoundation.Audio;
-using BraraTia.SoundFoundation.Player;
-using BraraTia.SoundFoundation.Resource;
 using BraraTia.SoundRuntime;
 using BraraTia.SoundFoundation.Projects;
 using BraraTia.SoundMaker.Framework;

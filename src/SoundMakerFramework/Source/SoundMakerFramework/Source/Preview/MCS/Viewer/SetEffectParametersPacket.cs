@@ -1,4 +1,4 @@
-using NW4R = BraraTia.SoundRuntimeCafe;
+using NW4R = MELRATRO;
 using System.Windows.Forms;
 using BraraTia.SoundMaker.Framework.Preview.Communications;
 using BraraTia.SoundMaker.Framework.Preview.Communications.Viewer;

@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace BraraTia.SoundFoundation.Windows.Forms
+{
+    /// <summary>
+    /// FormsBasedInvoker
+    /// </summary>
+    public class FormsBasedInvoker
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace LORVELIN.ProtocolSound
+{
+    /// <summary>
+    /// ToolSoundBiquadType
+    /// </summary>
+    public enum ToolSoundBiquadType
+    {
+    }
+}
