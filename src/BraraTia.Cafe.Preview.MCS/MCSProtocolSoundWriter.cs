@@ -1,15 +1,16 @@
-using System;
-using BraraTia.SoundMaker.Framework.Preview.Communications;
-using System.Collections.Generic;
 using System.IO;
+using BraraTia.SoundMaker.Framework.Preview.Communications;
 
 namespace BraraTia.Cafe.Preview.MCS
 {
     /// <summary>
-    /// MCSProtocolSoundWriter
+    /// フレームワーク側で ProtocolSoundWriter での送信に MCSStream を使える様に拡張します(MCSProtocolSoundReader の対)。
     /// </summary>
     public class MCSProtocolSoundWriter : ProtocolSoundWriter
     {
-        public MCSProtocolSoundWriter(Stream stream) : base(stream) { }
+        public MCSProtocolSoundWriter(Stream stream, bool leaveOpen = false)
+            : base(new MCSStream(stream, leaveOpen))
+        {
+        }
     }
 }

@@ -1,15 +1,26 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-
 namespace BraraTia.SoundFoundation.Conversion.BraraTiaBinary
 {
     /// <summary>
-    /// SequenceSoundTextConverter
+    /// テキストシーケンスサウンドのコンバータです。
     /// </summary>
     public class SequenceSoundTextConverter
     {
-        public SequenceSoundTextConverter(string converterExePath) { }
-        public string ConverterExePath { get; set; }
+        private readonly string _converterExePath;
+
+        /// <summary>
+        /// コンバータの実行ファイルのパスを指定してインスタンスを初期化します。
+        /// </summary>
+        public SequenceSoundTextConverter(string converterExePath)
+        {
+            _converterExePath = converterExePath;
+        }
+
+        /// <summary>
+        /// コンバータの実行ファイルのパスを取得します。
+        /// </summary>
+        public string ConverterExePath
+        {
+            get { return _converterExePath; }
+        }
     }
 }

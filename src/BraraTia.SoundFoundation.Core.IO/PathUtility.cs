@@ -1,14 +1,18 @@
-using System;
-using System.Collections.Generic;
 using System.IO;
 
 namespace BraraTia.SoundFoundation.Core.IO
 {
     /// <summary>
-    /// PathUtility
+    /// パスに関するユーティリティです。
     /// </summary>
     public static class PathUtility
     {
-        public static string GetFullPath(string path) { throw new NotImplementedException(); }
+        /// <summary>
+        /// 区切り文字を揃えた絶対パスを取得します。
+        /// </summary>
+        public static string GetFullPath(string path)
+        {
+            return Path.GetFullPath(path.Replace('\\', Path.DirectorySeparatorChar));
+        }
     }
 }

@@ -1,14 +1,23 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
 
 namespace BraraTia.SoundFoundation.Core.Parameters
 {
     /// <summary>
-    /// ParameterEventArgs
+    /// パラメータの変更を通知するイベントのデータです。
     /// </summary>
     public class ParameterEventArgs : EventArgs
     {
-        public string Key { get; set; }
+        /// <summary>
+        /// 変更されたパラメータの名前を指定してインスタンスを初期化します。
+        /// </summary>
+        public ParameterEventArgs(string key)
+        {
+            Key = key;
+        }
+
+        /// <summary>
+        /// 変更されたパラメータの名前を取得します。
+        /// </summary>
+        public string Key { get; }
     }
 }

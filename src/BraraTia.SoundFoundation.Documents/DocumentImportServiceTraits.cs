@@ -1,14 +1,9 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-
 namespace BraraTia.SoundFoundation.Documents
 {
     /// <summary>
-    /// DocumentImportServiceTraits
+    /// ドキュメントインポートサービスのトレイトです。インポートは使わないため中身はありません。
     /// </summary>
     public class DocumentImportServiceTraits
     {
-        public DocumentImportServiceTraits() { }
     }
 }

@@ -1,17 +1,38 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 
 namespace BraraTia.SoundFoundation.Documents
 {
     /// <summary>
-    /// DocumentServiceTraits
+    /// ドキュメントサービスのトレイトです。ファクトリ、リーダー、ライターを登録します。
     /// </summary>
     public class DocumentServiceTraits : IDocumentServiceTraits
     {
-        public DocumentServiceTraits() { }
-        public IList<object> DocumentFactorys { get; set; }
-        public IList<object> DocumentReaders { get; set; }
-        public IList<object> DocumentWriters { get; set; }
+        private readonly List<object> _documentFactorys = new List<object>();
+        private readonly List<object> _documentReaders = new List<object>();
+        private readonly List<object> _documentWriters = new List<object>();
+
+        /// <summary>
+        /// ドキュメントのファクトリの一覧を取得します。
+        /// </summary>
+        public IList<object> DocumentFactorys
+        {
+            get { return _documentFactorys; }
+        }
+
+        /// <summary>
+        /// ドキュメントのリーダーの一覧を取得します。
+        /// </summary>
+        public IList<object> DocumentReaders
+        {
+            get { return _documentReaders; }
+        }
+
+        /// <summary>
+        /// ドキュメントのライターの一覧を取得します。
+        /// </summary>
+        public IList<object> DocumentWriters
+        {
+            get { return _documentWriters; }
+        }
     }
 }

@@ -1,13 +1,24 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-
 namespace BraraTia.SoundFoundation.FileFormats.BraraTiaBinary
 {
     /// <summary>
-    /// LabelInfo
+    /// バイナリシーケンスのラベル (名前とデータ開始位置からのオフセット) です。
     /// </summary>
     public class LabelInfo
     {
+        /// <summary>
+        /// ラベル名を取得します。
+        /// </summary>
+        public string Name { get; }
+
+        /// <summary>
+        /// データ開始位置からのオフセットを取得します。
+        /// </summary>
+        public uint Offset { get; }
+
+        public LabelInfo(string name, uint offset)
+        {
+            Name = name;
+            Offset = offset;
+        }
     }
 }

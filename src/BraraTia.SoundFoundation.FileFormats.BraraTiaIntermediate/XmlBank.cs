@@ -1,14 +1,16 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
+using System.Xml.Serialization;
 
 namespace BraraTia.SoundFoundation.FileFormats.BraraTiaIntermediate
 {
     /// <summary>
-    /// XmlBank
+    /// バンクです。インストルメントを持ちます。
     /// </summary>
     public class XmlBank
     {
-        public object[] Items { get; set; }
+        /// <summary>
+        /// インストルメント (XmlInstrument) を取得または設定します。
+        /// </summary>
+        [XmlElement("Instrument", typeof(XmlInstrument))]
+        public object[] Items { get; set; } = new object[0];
     }
 }

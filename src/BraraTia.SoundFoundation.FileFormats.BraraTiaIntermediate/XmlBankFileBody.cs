@@ -1,14 +1,13 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-
 namespace BraraTia.SoundFoundation.FileFormats.BraraTiaIntermediate
 {
     /// <summary>
-    /// XmlBankFileBody
+    /// バンクファイルの本体です。
     /// </summary>
     public class XmlBankFileBody
     {
+        /// <summary>
+        /// バンクを取得または設定します。
+        /// </summary>
         public XmlBank Bank { get; set; }
     }
 }

@@ -1,14 +1,16 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
+using System.Xml.Serialization;
 
 namespace BraraTia.SoundFoundation.FileFormats.BraraTiaIntermediate
 {
     /// <summary>
-    /// XmlInstrument
+    /// バンクのインストルメントです。キーリージョンを持ちます。
     /// </summary>
-    public class XmlInstrument
+    public class XmlInstrument : XmlComponent
     {
-        public object[] Items { get; set; }
+        /// <summary>
+        /// キーリージョン (XmlKeyRegion) を取得または設定します。
+        /// </summary>
+        [XmlElement("KeyRegion", typeof(XmlKeyRegion))]
+        public object[] Items { get; set; } = new object[0];
     }
 }

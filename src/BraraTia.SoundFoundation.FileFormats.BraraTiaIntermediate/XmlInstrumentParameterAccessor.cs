@@ -1,14 +1,20 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
+using System.Linq;
 
 namespace BraraTia.SoundFoundation.FileFormats.BraraTiaIntermediate
 {
     /// <summary>
-    /// XmlInstrumentParameterAccessor
+    /// XmlInstrument のパラメータを読み出します。
     /// </summary>
     public static class XmlInstrumentParameterAccessor
     {
-        public static bool IsInstrumentEnabled(XmlInstrument instrument) { throw new NotImplementedException(); }
+        /// <summary>
+        /// インストルメントが有効かどうか (パラメータ "IsEnabled"、省略時は有効) を取得します。
+        /// </summary>
+        public static bool IsInstrumentEnabled(XmlInstrument instrument)
+        {
+            var parameter = instrument.Parameters.FirstOrDefault(item => item.Name == "IsEnabled");
+            return parameter == null || Convert.ToBoolean(parameter.XmlValue);
+        }
     }
 }

@@ -1,14 +1,16 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
+using System.Xml.Serialization;
 
 namespace BraraTia.SoundFoundation.FileFormats.BraraTiaIntermediate
 {
     /// <summary>
-    /// XmlKeyRegion
+    /// インストルメントのキーリージョン (KeyMin～KeyMax) です。ベロシティリージョンを持ちます。
     /// </summary>
-    public class XmlKeyRegion
+    public class XmlKeyRegion : XmlComponent
     {
-        public object[] Items { get; set; }
+        /// <summary>
+        /// ベロシティリージョン (XmlVelocityRegion) を取得または設定します。
+        /// </summary>
+        [XmlElement("VelocityRegion", typeof(XmlVelocityRegion))]
+        public object[] Items { get; set; } = new object[0];
     }
 }

@@ -1,15 +1,9 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-using BraraTia.SoundMaker.Preview;
-
 namespace BraraTia.SoundFoundation.FileFormats.BraraTiaIntermediate
 {
     /// <summary>
-    /// XmlVelocityRegion
+    /// キーリージョンのベロシティリージョン (VelocityMin～VelocityMax) です。波形ファイルを指します。
     /// </summary>
-    public class XmlVelocityRegion
+    public class XmlVelocityRegion : XmlComponent
     {
-        public XmlParameter[] Parameters { get; set; }
     }
 }

@@ -1,11 +1,7 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-
 namespace BraraTia.SoundFoundation.FileFormats.Wave
 {
     /// <summary>
-    /// WaveFileWav
+    /// WAV ファイル（RIFF WAVE、リトルエンディアン、8 ビットは符号なし）の波形です。
     /// </summary>
     public class WaveFileWav : WaveFile
     {

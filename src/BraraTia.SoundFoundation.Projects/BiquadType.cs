@@ -1,11 +1,7 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-
 namespace BraraTia.SoundFoundation.Projects
 {
     /// <summary>
-    /// BiquadType
+    /// プレビュープレイヤのビクアッドフィルタの種類です。
     /// </summary>
     public enum BiquadType
     {

@@ -1,14 +1,25 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-
 namespace BraraTia.SoundFoundation.Projects
 {
     /// <summary>
-    /// Instrument
+    /// バンクのインストルメントです。
     /// </summary>
-    public class Instrument
+    public class Instrument : Component
     {
-        public int ProgramNo { get; set; }
+        /// <summary>
+        /// インスタンスを初期化します。
+        /// </summary>
+        public Instrument()
+        {
+            Parameters["ProgramNo"] = 0;
+        }
+
+        /// <summary>
+        /// プログラム番号 (パラメータ "ProgramNo") を取得または設定します。
+        /// </summary>
+        public int ProgramNo
+        {
+            get { return (int)Parameters["ProgramNo"]; }
+            set { Parameters["ProgramNo"] = value; }
+        }
     }
 }

@@ -1,11 +1,7 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-
 namespace BraraTia.SoundFoundation.Projects
 {
     /// <summary>
-    /// PanMode
+    /// ストリームサウンドのパンモードです。
     /// </summary>
     public enum PanMode
     {

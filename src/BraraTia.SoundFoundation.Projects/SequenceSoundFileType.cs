@@ -1,11 +1,7 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-
 namespace BraraTia.SoundFoundation.Projects
 {
     /// <summary>
-    /// SequenceSoundFileType
+    /// シーケンスサウンドのファイルの種類 (テキストシーケンスまたはスタンダード MIDI ファイル) です。
     /// </summary>
     public enum SequenceSoundFileType
     {

@@ -1,11 +1,7 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-
 namespace BraraTia.SoundFoundation.Projects
 {
     /// <summary>
-    /// SoundIntermediateOutputTraits
+    /// 中間ファイル (プロジェクト、サウンドセット、バンク) の種類名と拡張子をまとめたトレイトです。
     /// </summary>
     public class SoundIntermediateOutputTraits
     {

@@ -1,14 +1,25 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-
 namespace BraraTia.SoundFoundation.Projects
 {
     /// <summary>
-    /// SoundSetBank
+    /// サウンドセットバンクです。バンクファイル (.fbnk) を指します。
     /// </summary>
     public class SoundSetBank : Component
     {
-        public string FilePath { get; set; }
+        /// <summary>
+        /// インスタンスを初期化します。
+        /// </summary>
+        public SoundSetBank()
+        {
+            Parameters["FilePath"] = string.Empty;
+        }
+
+        /// <summary>
+        /// バンクファイルの絶対パス (パラメータ "FilePath") を取得または設定します。
+        /// </summary>
+        public string FilePath
+        {
+            get { return (string)Parameters["FilePath"]; }
+            set { Parameters["FilePath"] = value; }
+        }
     }
 }

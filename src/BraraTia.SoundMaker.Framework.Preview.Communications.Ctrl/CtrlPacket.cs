@@ -1,12 +1,7 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-using BraraTia.SoundMaker.Framework.Preview.Communications;
-
 namespace BraraTia.SoundMaker.Framework.Preview.Communications.Ctrl
 {
     /// <summary>
-    /// CtrlPacket
+    /// コントロールチャンネルで送受信するパケットの基底
     /// </summary>
     public abstract class CtrlPacket : CommPacket
     {

@@ -1,15 +1,17 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-using BraraTia.SoundMaker.Framework.Preview.Communications;
-
 namespace BraraTia.SoundMaker.Framework.Preview.Communications.Func
 {
     /// <summary>
-    /// FuncPacket
+    /// 関数チャンネルでターゲットから受信するパケットの基底
     /// </summary>
     public abstract class FuncPacket : CommPacket
     {
-        public static FuncPacket Create(CommPacketHeader header) { throw new NotImplementedException(); }
+        /// <summary>
+        /// ヘッダに合うパケットを作成します。
+        /// Cafe 版のエディタが受け付ける関数パケットはまだないため、常に null(受信しない)を返します。
+        /// </summary>
+        public static FuncPacket Create(CommPacketHeader header)
+        {
+            return null;
+        }
     }
 }

@@ -1,12 +1,7 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-using BraraTia.SoundMaker.Framework.Preview.Communications;
-
 namespace BraraTia.SoundMaker.Framework.Preview.Communications.Func
 {
     /// <summary>
-    /// FuncPacketHeader
+    /// 関数チャンネルで受信したパケットのヘッダ
     /// </summary>
     public class FuncPacketHeader : CommPacketHeader
     {

@@ -1,12 +1,7 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-using BraraTia.SoundMaker.Framework.Preview.Communications;
-
 namespace BraraTia.SoundMaker.Framework.Preview.Communications.Sync
 {
     /// <summary>
-    /// SyncPacketHeader
+    /// 同期チャンネル(ターゲット → エディタ)で受信したパケットのヘッダ
     /// </summary>
     public class SyncPacketHeader : CommPacketHeader
     {

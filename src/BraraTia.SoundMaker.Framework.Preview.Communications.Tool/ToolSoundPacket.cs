@@ -1,11 +1,7 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-
 namespace BraraTia.SoundMaker.Framework.Preview.Communications.Tool
 {
     /// <summary>
-    /// ToolSoundPacket
+    /// サウンドを扱うツールパケット(種類 0x300 台)の基底です。
     /// </summary>
     public abstract class ToolSoundPacket : ToolPacket
     {

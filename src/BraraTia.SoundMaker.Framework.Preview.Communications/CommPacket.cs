@@ -1,19 +1,52 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-
 namespace BraraTia.SoundMaker.Framework.Preview.Communications
 {
     /// <summary>
-    /// CommPacket
+    /// 通信パケットの基底です。ヘッダーの後に Size バイトのペイロードが続きます。
     /// </summary>
     public abstract class CommPacket
     {
+        /// <summary>
+        /// パケットの種類です。
+        /// </summary>
         public abstract ushort PacketType { get; }
-        public virtual ushort Size { get { throw new NotImplementedException(); } }
-        public virtual bool Reply { get { throw new NotImplementedException(); } }
+
+        /// <summary>
+        /// ペイロードのバイト数です。
+        /// </summary>
+        public virtual ushort Size
+        {
+            get { return 0; }
+        }
+
+        /// <summary>
+        /// 送った後に同じチャンネルで応答を待つときに true です。
+        /// </summary>
+        public virtual bool Reply
+        {
+            get { return false; }
+        }
+
+        /// <summary>
+        /// ヘッダーに続くペイロードを読み込みます。
+        /// </summary>
         public abstract void Read(ProtocolSoundReader reader, CommPacketHeader header);
-        public virtual CommPacketHeader Write(ProtocolSoundWriter writer) { throw new NotImplementedException(); }
-        protected CommPacketHeader CreateHeader() { throw new NotImplementedException(); }
+
+        /// <summary>
+        /// パケットを書き込みます(既定はヘッダーだけ)。
+        /// </summary>
+        public virtual CommPacketHeader Write(ProtocolSoundWriter writer)
+        {
+            CommPacketHeader header = CreateHeader();
+            header.Write(writer);
+            return header;
+        }
+
+        /// <summary>
+        /// このパケットの種類とサイズからヘッダーを作成します。
+        /// </summary>
+        protected CommPacketHeader CreateHeader()
+        {
+            return new CommPacketHeader(PacketType, Size);
+        }
     }
 }

@@ -1,11 +1,7 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-
 namespace BraraTia.SoundMaker.Framework.Preview.Communications
 {
     /// <summary>
-    /// ConnectionState
+    /// リンクの接続状態です。
     /// </summary>
     public enum ConnectionState
     {

@@ -1,15 +1,25 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-
 namespace BraraTia.SoundMaker.Framework.Projects
 {
     /// <summary>
-    /// ComponentConfigurationCafe
+    /// Cafe 用のコンポーネント構成です。Cafe の要素は各クラスの既定のパラメータをそのまま使います。
     /// </summary>
     public class ComponentConfigurationCafe
     {
-        public static ComponentConfigurationCafe Instance { get; set; }
-        public void Initialize() { throw new NotImplementedException(); }
+        private static readonly ComponentConfigurationCafe _instance = new ComponentConfigurationCafe();
+
+        /// <summary>
+        /// 唯一のインスタンスを取得します。
+        /// </summary>
+        public static ComponentConfigurationCafe Instance
+        {
+            get { return _instance; }
+        }
+
+        /// <summary>
+        /// 構成を初期化します。追加する構成はないため何もしません。
+        /// </summary>
+        public void Initialize()
+        {
+        }
     }
 }

@@ -1,14 +1,28 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
+using BraraTia.SoundFoundation.Documents;
+using BraraTia.SoundFoundation.Projects;
 
 namespace BraraTia.SoundMaker.Framework.Projects
 {
     /// <summary>
-    /// SoundProjectDocumentFactoryCafe
+    /// 空のサウンドプロジェクトドキュメント (SoundProjectDocument) を作るファクトリです。
     /// </summary>
-    public class SoundProjectDocumentFactoryCafe
+    public class SoundProjectDocumentFactoryCafe : IDocumentFactory
     {
-        public SoundProjectDocumentFactoryCafe() { }
+        /// <summary>
+        /// 作成するドキュメントの型を取得します。
+        /// </summary>
+        public Type DocumentType
+        {
+            get { return typeof(SoundProjectDocument); }
+        }
+
+        /// <summary>
+        /// 空のドキュメントを作成します。
+        /// </summary>
+        public Document Create()
+        {
+            return new SoundProjectDocument();
+        }
     }
 }

@@ -1,14 +1,28 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
+using BraraTia.SoundFoundation.Documents;
+using BraraTia.SoundFoundation.Projects;
 
 namespace BraraTia.SoundMaker.Framework.Projects
 {
     /// <summary>
-    /// SoundSetDocumentFactoryCafe
+    /// 空のサウンドセットドキュメント (SoundSetDocument) を作るファクトリです。
     /// </summary>
-    public class SoundSetDocumentFactoryCafe
+    public class SoundSetDocumentFactoryCafe : IDocumentFactory
     {
-        public SoundSetDocumentFactoryCafe() { }
+        /// <summary>
+        /// 作成するドキュメントの型を取得します。
+        /// </summary>
+        public Type DocumentType
+        {
+            get { return typeof(SoundSetDocument); }
+        }
+
+        /// <summary>
+        /// 空のドキュメントを作成します。
+        /// </summary>
+        public Document Create()
+        {
+            return new SoundSetDocument();
+        }
     }
 }

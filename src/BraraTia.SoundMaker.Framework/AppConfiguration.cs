@@ -1,17 +1,38 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-
 namespace BraraTia.SoundMaker.Framework
 {
     /// <summary>
-    /// AppConfiguration
+    /// アプリケーション設定の基底クラスです。
     /// </summary>
     public abstract class AppConfiguration
     {
-        protected AppConfiguration(string platform, string version) { }
-        public static bool EnabledAAC { get; set; }
-        protected static bool EnabledAACInternal { get; set; }
+        private static bool _enabledAAC;
+
+        /// <summary>
+        /// プラットフォーム名とバージョンを指定してインスタンスを初期化します。
+        /// </summary>
+        protected AppConfiguration(string platform, string version)
+        {
+        }
+
+        /// <summary>
+        /// AAC ファイルを扱えるかどうかを取得します。
+        /// </summary>
+        public static bool EnabledAAC
+        {
+            get { return _enabledAAC; }
+        }
+
+        /// <summary>
+        /// AAC ファイルを扱えるかどうかを派生クラスから設定します。
+        /// </summary>
+        protected static bool EnabledAACInternal
+        {
+            set { _enabledAAC = value; }
+        }
+
+        /// <summary>
+        /// 設定ファイルのルート要素名を取得します。
+        /// </summary>
         protected abstract string RootElementName { get; }
     }
 }

@@ -1,19 +1,21 @@
-using System;
-using BraraTia.SoundFoundation.Conversion.BraraTiaBinary;
-using System.Collections.Generic;
-using System.IO;
 using BraraTia.SoundFoundation.Conversion.BraraTiaBinary;
 using BraraTia.SoundFoundation.Projects;
 
 namespace BraraTia.SoundMaker.Framework
 {
     /// <summary>
-    /// ApplicationTraits
+    /// アプリケーションのトレイトです。
     /// </summary>
     public class ApplicationTraits : IApplicationTraits
     {
-        public ApplicationTraits() { }
+        /// <summary>
+        /// 中間出力関連のトレイトを取得または設定します。
+        /// </summary>
         public SoundIntermediateOutputTraits IntermediateOutputTraits { get; set; }
+
+        /// <summary>
+        /// コンバート関連のトレイトを取得または設定します。
+        /// </summary>
         public SoundProjectConversionTraits ConversionTraits { get; set; }
     }
 }

@@ -1,11 +1,7 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-
 namespace BraraTia.SoundMaker.Framework
 {
     /// <summary>
-    /// BookmarkConfiguration
+    /// ブックマークの設定です。
     /// </summary>
     public class BookmarkConfiguration
     {

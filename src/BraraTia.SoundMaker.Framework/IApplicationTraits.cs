@@ -1,15 +1,15 @@
-using System;
 using BraraTia.SoundFoundation.Conversion.BraraTiaBinary;
-using System.Collections.Generic;
-using System.IO;
 
 namespace BraraTia.SoundMaker.Framework
 {
     /// <summary>
-    /// IApplicationTraits
+    /// アプリケーションのトレイトのインターフェイスです。
     /// </summary>
     public interface IApplicationTraits
     {
+        /// <summary>
+        /// コンバート関連のトレイトを取得します。
+        /// </summary>
         SoundProjectConversionTraits ConversionTraits { get; }
     }
 }

@@ -1,11 +1,7 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-
 namespace BraraTia.SoundMaker.Framework
 {
     /// <summary>
-    /// PresetListColumnsConfiguration
+    /// プリセットリストカラムの設定です。
     /// </summary>
     public class PresetListColumnsConfiguration
     {

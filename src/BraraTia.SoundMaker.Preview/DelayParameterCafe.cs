@@ -1,24 +1,146 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
+using System.Xml;
 using BraraTia.SoundMaker.Framework.Preview.Communications;
 using MELRATRO.ProtocolSound;
 
 namespace BraraTia.SoundMaker.Preview
 {
     /// <summary>
-    /// DelayParameterCafe
+    /// Delay のパラメータクラス
     /// </summary>
     public class DelayParameterCafe : EffectParameterCafe
     {
-        public DelayParameterCafe(EffectIDCafe id) : base(id) { }
-        public float DelayTime { get; set; }
-        public float MaxDelayTime { get; set; }
-        public float Feedback { get; set; }
-        public float LPF { get; set; }
-        public float OutGain { get; set; }
-        public override uint Size { get { throw new NotImplementedException(); } }
-        public override MELRATRO.ProtocolSound.ToolSoundEffectType EffectType { get { throw new NotImplementedException(); } }
-        public override void Write(BraraTia.SoundMaker.Framework.Preview.Communications.ProtocolSoundWriter writer) { throw new NotImplementedException(); }
+        private float _maxDelayTime;
+        private float _delayTime;
+        private float _feedback;
+        private float _lpf;
+        private float _outGain;
+
+        public DelayParameterCafe(EffectIDCafe id)
+            : base(id)
+        {
+        }
+
+        /// <summary>
+        /// ディレイ時間の最大値（ミリ秒）
+        /// </summary>
+        public float MaxDelayTime
+        {
+            get { return _maxDelayTime; }
+            set { SetValue(ref _maxDelayTime, value); }
+        }
+
+        /// <summary>
+        /// ディレイ時間（ミリ秒）
+        /// </summary>
+        public float DelayTime
+        {
+            get { return _delayTime; }
+            set { SetValue(ref _delayTime, value); }
+        }
+
+        /// <summary>
+        /// フィードバック
+        /// </summary>
+        public float Feedback
+        {
+            get { return _feedback; }
+            set { SetValue(ref _feedback, value); }
+        }
+
+        /// <summary>
+        /// ローパスフィルタの係数
+        /// </summary>
+        public float LPF
+        {
+            get { return _lpf; }
+            set { SetValue(ref _lpf, value); }
+        }
+
+        /// <summary>
+        /// 出力ゲイン
+        /// </summary>
+        public float OutGain
+        {
+            get { return _outGain; }
+            set { SetValue(ref _outGain, value); }
+        }
+
+        /// <summary>
+        /// エフェクトパラメータサイズ
+        /// </summary>
+        public override uint Size
+        {
+            get { return 56; }
+        }
+
+        /// <summary>
+        /// エフェクト種別
+        /// </summary>
+        public override ToolSoundEffectType EffectType
+        {
+            get { return ToolSoundEffectType.Delay; }
+        }
+
+        /// <summary>
+        /// パラメータを書き込む
+        /// </summary>
+        /// <param name="writer">書き込みストリーム</param>
+        public override void Write(ProtocolSoundWriter writer)
+        {
+            this.ToStruct().Write(
+                writer,
+                ToolSoundEffectCommonParameter.ToUInt32(_maxDelayTime),
+                ToolSoundEffectCommonParameter.ToUInt32(_delayTime),
+                ToolSoundEffectCommonParameter.ToUInt32(_feedback),
+                ToolSoundEffectCommonParameter.ToUInt32(_lpf),
+                ToolSoundEffectCommonParameter.ToUInt32(_outGain));
+        }
+
+        /// <summary>
+        /// パラメータの要素を書き出す
+        /// </summary>
+        protected override void OnWriteXmlElement(XmlWriter writer)
+        {
+            writer.WriteElementString("MaxDelayTime", XmlConvert.ToString(_maxDelayTime));
+            writer.WriteElementString("DelayTime", XmlConvert.ToString(_delayTime));
+            writer.WriteElementString("Feedback", XmlConvert.ToString(_feedback));
+            writer.WriteElementString("LPF", XmlConvert.ToString(_lpf));
+            writer.WriteElementString("OutGain", XmlConvert.ToString(_outGain));
+        }
+
+        /// <summary>
+        /// パラメータの要素を EffectParameter の終了タグまで読み込む
+        /// </summary>
+        protected override void OnReadXmlElement(XmlReader reader)
+        {
+            while (reader.MoveToContent() == XmlNodeType.Element)
+            {
+                switch (reader.Name)
+                {
+                    case "MaxDelayTime": this.MaxDelayTime = reader.ReadElementContentAsFloat(); break;
+                    case "DelayTime": this.DelayTime = reader.ReadElementContentAsFloat(); break;
+                    case "Feedback": this.Feedback = reader.ReadElementContentAsFloat(); break;
+                    case "LPF": this.LPF = reader.ReadElementContentAsFloat(); break;
+                    case "OutGain": this.OutGain = reader.ReadElementContentAsFloat(); break;
+                    default: reader.Skip(); break;
+                }
+            }
+
+            reader.ReadEndElement();
+        }
+
+        /// <summary>
+        /// 値が変わったときだけ設定して変更を通知する
+        /// </summary>
+        private void SetValue(ref float field, float value)
+        {
+            if (field == value)
+            {
+                return;
+            }
+
+            field = value;
+            DispatchParameterChangedEvent();
+        }
     }
 }

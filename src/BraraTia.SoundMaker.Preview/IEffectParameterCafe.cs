@@ -1,11 +1,7 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-
 namespace BraraTia.SoundMaker.Preview
 {
     /// <summary>
-    /// IEffectParameterCafe
+    /// エフェクトパラメータを表すインターフェイス
     /// </summary>
     public interface IEffectParameterCafe
     {

@@ -1,15 +1,13 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-
 namespace BraraTia.SoundMaker.Preview
 {
     /// <summary>
-    /// OutputWaveFileRenderType
+    /// 出力のサンプリングレートの種別
     /// </summary>
     public enum OutputWaveFileRenderType
     {
+        /// <summary>32kHz</summary>
         k32KHz,
+        /// <summary>48kHz</summary>
         k48KHz,
     }
 }

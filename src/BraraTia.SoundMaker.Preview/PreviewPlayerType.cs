@@ -1,16 +1,15 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-
 namespace BraraTia.SoundMaker.Preview
 {
     /// <summary>
-    /// PreviewPlayerType
+    /// プレビュープレイヤの種類
     /// </summary>
     public enum PreviewPlayerType
     {
+        /// <summary>プレイヤ未作成</summary>
         Unknown,
+        /// <summary>PC で再生するプレイヤ</summary>
         PCPlayer,
+        /// <summary>ビューワ(実機)で再生するプレイヤ</summary>
         ViewerPlayer,
     }
 }

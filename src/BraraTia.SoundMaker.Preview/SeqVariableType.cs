@@ -1,18 +1,17 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-using BraraTia.SoundRuntime;
-
 namespace BraraTia.SoundMaker.Preview
 {
     /// <summary>
-    /// SeqVariableType
+    /// シーケンス変数の種類(ビューワとの通信でもこの番号を使う)
     /// </summary>
     public enum SeqVariableType
     {
-        None,
-        Global,
-        Local,
-        Track,
+        /// <summary>無効</summary>
+        None = 0,
+        /// <summary>グローバル変数</summary>
+        Global = 1,
+        /// <summary>ローカル変数</summary>
+        Local = 2,
+        /// <summary>トラック変数</summary>
+        Track = 3,
     }
 }

@@ -1,13 +1,20 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 
 namespace BraraTia.ToolDevelopmentKit.Collections
 {
     /// <summary>
-    /// IKeyedList
+    /// キーでも要素を引けるリストのインターフェイスです。
     /// </summary>
-    public interface IKeyedList<TKey, TValue>
+    public interface IKeyedList<TKey, TValue> : IList<TValue>
     {
+        /// <summary>
+        /// キーで要素を取得します。
+        /// </summary>
+        TValue this[TKey key] { get; }
+
+        /// <summary>
+        /// キーの要素があるかを取得します。
+        /// </summary>
+        bool Contains(TKey key);
     }
 }

@@ -1,22 +1,38 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
 
 namespace BraraTia.ToolDevelopmentKit
 {
     /// <summary>
-    /// Ensure
+    /// 事前条件を検証します。
     /// </summary>
     public static class Ensure
     {
-
         /// <summary>
-        /// Argument
+        /// 引数の事前条件を検証します。
         /// </summary>
         public static class Argument
         {
-            public static void NotNull(object value) { throw new NotImplementedException(); }
-            public static void True(bool condition) { throw new NotImplementedException(); }
+            /// <summary>
+            /// 引数が null でないことを検証します。
+            /// </summary>
+            public static void NotNull(object value)
+            {
+                if (value == null)
+                {
+                    throw new ArgumentNullException();
+                }
+            }
+
+            /// <summary>
+            /// 引数の条件が成り立つことを検証します。
+            /// </summary>
+            public static void True(bool condition)
+            {
+                if (!condition)
+                {
+                    throw new ArgumentException();
+                }
+            }
         }
     }
 }

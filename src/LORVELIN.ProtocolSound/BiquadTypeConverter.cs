@@ -1,15 +1,18 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
 using BraraTia.SoundFoundation.Projects;
 
 namespace LORVELIN.ProtocolSound
 {
     /// <summary>
-    /// BiquadTypeConverter
+    /// プロジェクトのビクアッドフィルタの種類をプロトコルの値に変換します。
     /// </summary>
     public static class BiquadTypeConverter
     {
-        public static ToolSoundBiquadType ConvertToToolSoundBiquadType(BiquadType biquadType) { throw new NotImplementedException(); }
+        /// <summary>
+        /// 変換します(番号はそのまま対応します)。
+        /// </summary>
+        public static ToolSoundBiquadType ConvertToToolSoundBiquadType(BiquadType biquadType)
+        {
+            return (ToolSoundBiquadType)(int)biquadType;
+        }
     }
 }

@@ -1,13 +1,10 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-
 namespace LORVELIN.ProtocolSound
 {
     /// <summary>
-    /// ToolSoundBiquadType
+    /// プロトコルでのビクアッドフィルタの種類(u32)です。
     /// </summary>
     public enum ToolSoundBiquadType
     {
+        None,
     }
 }

@@ -1,13 +1,13 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-
 namespace LORVELIN.ProtocolSound
 {
     /// <summary>
-    /// ToolSoundOutputMode
+    /// プロトコルでの出力モード(u32)です。
     /// </summary>
     public enum ToolSoundOutputMode
     {
+        Monaural,
+        Stereo,
+        Surround,
+        Dpl2,
     }
 }

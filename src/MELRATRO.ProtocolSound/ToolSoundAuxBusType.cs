@@ -1,13 +1,12 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-
 namespace MELRATRO.ProtocolSound
 {
     /// <summary>
-    /// ToolSoundAuxBusType
+    /// エフェクトを掛ける AUX バスの種別です（値は XML に int で保存されるので変えないでください）。
     /// </summary>
     public enum ToolSoundAuxBusType
     {
+        AuxA = 0,
+        AuxB = 1,
+        AuxC = 2,
     }
 }

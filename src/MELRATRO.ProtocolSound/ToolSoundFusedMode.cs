@@ -1,19 +1,15 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-
 namespace MELRATRO.ProtocolSound
 {
     /// <summary>
-    /// ToolSoundFusedMode
+    /// リバーブの後期残響（フューズド）のタイプです。
     /// </summary>
     public enum ToolSoundFusedMode
     {
-        Type1,
-        Type2,
-        Type3,
-        Type4,
-        Type5,
-        Type6,
+        Type1 = 0,
+        Type2 = 1,
+        Type3 = 2,
+        Type4 = 3,
+        Type5 = 4,
+        Type6 = 5,
     }
 }

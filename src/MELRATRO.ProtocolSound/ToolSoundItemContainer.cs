@@ -1,19 +1,39 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
 using BraraTia.SoundMaker.Framework.Preview.Communications;
 
 namespace MELRATRO.ProtocolSound
 {
     /// <summary>
-    /// ToolSoundItemContainer
+    /// 同じサイズの項目を並べたデータの先頭(12 バイト: データまでのオフセット、項目数、項目サイズ)です。
     /// </summary>
     public struct ToolSoundItemContainer
     {
+        /// <summary>
+        /// 書き込まれるバイト数
+        /// </summary>
+        public const int Size = 12;
+
         public uint offsetForData;
         public uint itemCount;
         public uint itemSize;
-        public void Write(ProtocolSoundWriter writer) { throw new NotImplementedException(); }
-        public void Read(ProtocolSoundReader reader) { throw new NotImplementedException(); }
+
+        /// <summary>
+        /// 書き込みます。
+        /// </summary>
+        public void Write(ProtocolSoundWriter writer)
+        {
+            writer.Write(offsetForData);
+            writer.Write(itemCount);
+            writer.Write(itemSize);
+        }
+
+        /// <summary>
+        /// 読み込みます。
+        /// </summary>
+        public void Read(ProtocolSoundReader reader)
+        {
+            offsetForData = reader.ReadUInt32();
+            itemCount = reader.ReadUInt32();
+            itemSize = reader.ReadUInt32();
+        }
     }
 }

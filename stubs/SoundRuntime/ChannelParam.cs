@@ -1,13 +1,9 @@
 // Stand-in: Cafe サウンドランタイム (BraraTia.SoundRuntime) の代替です。
 
-using System;
-using System.Collections.Generic;
-using System.IO;
-
 namespace BraraTia.SoundRuntime
 {
     /// <summary>
-    /// ChannelParam
+    /// チャンネルごとの波形データのパラメータです。dataAddr はリトルエンディアン符号付き 16 ビットのデータ（ピン留めしたバッファ）の 64 ビットアドレスです。
     /// </summary>
     public struct ChannelParam
     {

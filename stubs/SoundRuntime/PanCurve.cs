@@ -1,13 +1,9 @@
 // Stand-in: Cafe サウンドランタイム (BraraTia.SoundRuntime) の代替です。
 
-using System;
-using System.Collections.Generic;
-using System.IO;
-
 namespace BraraTia.SoundRuntime
 {
     /// <summary>
-    /// PanCurve
+    /// パンカーブです。0Db は中央を 0 dB とし、Clamp はさらに 0 dB を上限にします。
     /// </summary>
     public enum PanCurve
     {

@@ -1,13 +1,9 @@
 // Stand-in: Cafe サウンドランタイム (BraraTia.SoundRuntime) の代替です。
 
-using System;
-using System.Collections.Generic;
-using System.IO;
-
 namespace BraraTia.SoundRuntime
 {
     /// <summary>
-    /// PanMode
+    /// パンモードです。Dual はステレオの L/R をそれぞれ左右に置いてパンで動かし、Mono は両チャンネルをパンの位置に置きます。
     /// </summary>
     public enum PanMode
     {

@@ -1,13 +1,9 @@
 // Stand-in: Cafe サウンドランタイム (BraraTia.SoundRuntime) の代替です。
 
-using System;
-using System.Collections.Generic;
-using System.IO;
-
 namespace BraraTia.SoundRuntime
 {
     /// <summary>
-    /// SampleFormat
+    /// 波形データのサンプル形式です。
     /// </summary>
     public enum SampleFormat
     {

@@ -85,6 +85,7 @@ namespace BraraTia.SoundMaker.Preview.MCS.Tool.Sound
 
         public override CommPacketHeader Write(ProtocolSoundWriter writer)
         {
+            Viewer.GetSeqVariablesPacket.Received = false;
             CommPacketHeader header = CreateHeader();
             header.Write(writer);
 
@@ -99,8 +100,6 @@ namespace BraraTia.SoundMaker.Preview.MCS.Tool.Sound
             {
                 v.Write( writer, true );
             }
-
-            Viewer.GetSeqVariablesPacket.Received = false;
 
             return header;
         }

@@ -111,6 +111,7 @@ namespace BraraTia.SoundMaker.Preview.MCS.Tool.Sound
         /// <returns>ヘッダー</returns>
         public override CommPacketHeader Write(ProtocolSoundWriter writer)
         {
+            Viewer.SetPreviewPlayerParameterPacket.Received = false;
             // ヘッダー
             CommPacketHeader header = CreateHeader();
             header.Write(writer);
@@ -220,8 +221,6 @@ namespace BraraTia.SoundMaker.Preview.MCS.Tool.Sound
                     = this._previewPlayer.Paramters.TracksParameter[i].Volume;
             }
             parameter.Write(writer);
-
-            Viewer.SetPreviewPlayerParameterPacket.Received = false;
 
             return header;
         }

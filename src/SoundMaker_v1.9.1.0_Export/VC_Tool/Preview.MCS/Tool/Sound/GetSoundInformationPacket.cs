@@ -96,11 +96,10 @@ namespace BraraTia.SoundMaker.Preview.MCS.Tool.Sound
         /// <returns>ヘッダー</returns>
         public override CommPacketHeader Write(ProtocolSoundWriter writer)
         {
+            Viewer.GetSoundInformationPacket.Received = false;
             // ヘッダー
             CommPacketHeader header = CreateHeader();
             header.Write(writer);
-
-            Viewer.GetSoundInformationPacket.Received = false;
 
             return header;
         }

@@ -117,6 +117,7 @@ namespace BraraTia.SoundMaker.Preview.MCS.Tool.Sound
         /// <returns>ヘッダー</returns>
         public override CommPacketHeader Write(ProtocolSoundWriter writer)
         {
+            Viewer.SetEffectParametersPacket.Received = false;
             // ヘッダー
             CommPacketHeader header = CreateHeader();
             header.Write(writer);
@@ -136,8 +137,6 @@ namespace BraraTia.SoundMaker.Preview.MCS.Tool.Sound
             {
                 setCafe.Selected.Write(writer);
             }
-
-            Viewer.SetEffectParametersPacket.Received = false;
 
             return header;
         }

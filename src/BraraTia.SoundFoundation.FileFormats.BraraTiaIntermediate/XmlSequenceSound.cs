@@ -1,0 +1,9 @@
+namespace BraraTia.SoundFoundation.FileFormats.BraraTiaIntermediate
+{
+    /// <summary>
+    /// シーケンスサウンドです。
+    /// </summary>
+    public class XmlSequenceSound : XmlComponent
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace BraraTia.SoundFoundation.FileFormats.BraraTiaIntermediate
+{
+    /// <summary>
+    /// ストリームサウンドのトラックです。
+    /// </summary>
+    public class XmlStreamSoundTrack : XmlComponent
+    {
+    }
+}

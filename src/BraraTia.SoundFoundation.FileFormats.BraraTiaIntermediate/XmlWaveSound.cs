@@ -1,0 +1,9 @@
+namespace BraraTia.SoundFoundation.FileFormats.BraraTiaIntermediate
+{
+    /// <summary>
+    /// ウェーブサウンドです。
+    /// </summary>
+    public class XmlWaveSound : XmlComponent
+    {
+    }
+}
