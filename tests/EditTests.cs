@@ -37,8 +37,8 @@ public class EditTests
         var sound = (Sound)ApplicationBase.Instance.ProjectService.ComponentDictionary["WSD_Short"][0];
         new SndEditServiceCafe(new FormsBasedInvoker(null));
 
-        int port = FreePort();
-        using (var target = new Target(port))
+        int port = CafeTargetProcess.FreePort();
+        using (var target = new CafeTargetProcess(port))
         {
             HostIOCafePortMappingChannel.PortMappingPort = port;
             PreviewManagerCafe.Instance.InvokeControl = null;
@@ -57,7 +57,7 @@ public class EditTests
 
                 // ターゲットのサウンドハンドル情報が届く
                 target.Input("handle 1 WSD_Loop paused");
-                WaitUntil(() => UpdateSoundHandleInfoPacketCafe.SoundHandleInfos.Length == 2);
+                CafeTargetProcess.WaitUntil(() => UpdateSoundHandleInfoPacketCafe.SoundHandleInfos.Length == 2);
                 Assert.Equal("WSD_Loop", UpdateSoundHandleInfoPacketCafe.SoundHandleInfos[1].Label);
                 Assert.Equal(PreviewPlayerState.Paused, UpdateSoundHandleInfoPacketCafe.SoundHandleInfos[1].State);
 
@@ -67,7 +67,7 @@ public class EditTests
 
                 // ハートビートが止まるとタイムアウトでリンクが切れ、プレイヤは PC に戻る
                 target.Input("heartbeat off");
-                WaitUntil(() => manager.PreviewPlayerType == PreviewPlayerType.PCPlayer);
+                CafeTargetProcess.WaitUntil(() => manager.PreviewPlayerType == PreviewPlayerType.PCPlayer);
                 Assert.False(MCSSndEditLink.IsConnected);
                 Assert.Equal(new[] { ConnectionState.Connected, ConnectionState.Disconnected }, states.ToArray());
                 Assert.Contains("time out", CommManager.Instance.LastError);
@@ -193,71 +193,5 @@ public class EditTests
             directory = Path.GetDirectoryName(directory.TrimEnd(Path.DirectorySeparatorChar));
         }
         return Path.Combine(directory, "examples", "Project", "Example.fspj");
-    }
-
-    private static int FreePort()
-    {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        return port;
-    }
-
-    private static void WaitUntil(Func<bool> condition)
-    {
-        var watch = Stopwatch.StartNew();
-        while (!condition())
-        {
-            Assert.True(watch.ElapsedMilliseconds < 8000, "timed out");
-            Thread.Sleep(20);
-        }
-    }
-
-    /// <summary>
-    /// CafeTarget を別プロセスで動かし、その出力を集めます。
-    /// </summary>
-    private class Target : IDisposable
-    {
-        private readonly Process _process;
-        private readonly List<string> _lines = new List<string>();
-
-        public Target(int port)
-        {
-            string exe = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(ExampleProject())), "..", "stubs", "CafeTarget", "bin", "Debug", "net48", "CafeTarget.exe");
-            _process = new Process
-            {
-                StartInfo = new ProcessStartInfo("mono", "\"" + Path.GetFullPath(exe) + "\" " + port)
-                {
-                    UseShellExecute = false,
-                    RedirectStandardInput = true,
-                    RedirectStandardOutput = true,
-                },
-            };
-            _process.OutputDataReceived += (sender, e) => { lock (_lines) { _lines.Add(e.Data); } };
-            _process.Start();
-            _process.BeginOutputReadLine();
-            WaitFor("port mapping on 127.0.0.1:" + port);
-        }
-
-        public void Input(string line)
-        {
-            _process.StandardInput.WriteLine(line);
-            _process.StandardInput.Flush();
-        }
-
-        public void WaitFor(string text)
-        {
-            WaitUntil(() => { lock (_lines) { return _lines.Any(line => line != null && line.Contains(text)); } });
-        }
-
-        public void Dispose()
-        {
-            if (!_process.HasExited)
-            {
-                _process.Kill();
-            }
-            _process.Dispose();
-        }
     }
 }

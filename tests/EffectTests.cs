@@ -58,13 +58,9 @@ public class EffectTests
     [Fact]
     public void ChosenPresetReachesTheTargetOnceAfterEachChange()
     {
-        int port;
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
+        int port = CafeTargetProcess.FreePort();
 
-        using (var target = new TargetOutput(port))
+        using (var target = new CafeTargetProcess(port))
         {
             HostIOCafePortMappingChannel.PortMappingPort = port;
             PreviewManagerCafe.Instance.InvokeControl = null;
@@ -193,72 +189,5 @@ public class EffectTests
         delay.Write(delayWriter);
         delayWriter.Flush();
         Assert.Equal(new byte[] { 0x3f, 0x80, 0, 0 }, delayStream.ToArray().Skip(12).Take(4).ToArray());
-    }
-
-    /// <summary>
-    /// stubs/CafeTarget を別プロセスで動かし、その出力を集める
-    /// </summary>
-    private class TargetOutput : IDisposable
-    {
-        private readonly Process _process;
-        private readonly List<string> _lines = new List<string>();
-
-        public TargetOutput(int port)
-        {
-            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CafeTarget.exe");
-            if (!File.Exists(exe))
-            {
-                exe = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/CafeTarget/bin/Debug/net48/CafeTarget.exe"));
-            }
-            _process = new Process
-            {
-                StartInfo = new ProcessStartInfo("mono", "\"" + exe + "\" " + port)
-                {
-                    UseShellExecute = false,
-                    RedirectStandardInput = true,
-                    RedirectStandardOutput = true,
-                },
-            };
-            _process.OutputDataReceived += (sender, e) =>
-            {
-                lock (_lines)
-                {
-                    _lines.Add(e.Data);
-                }
-            };
-            _process.Start();
-            _process.BeginOutputReadLine();
-            WaitFor("port mapping on 127.0.0.1:" + port);
-        }
-
-        public int Count(string text)
-        {
-            lock (_lines)
-            {
-                return _lines.Count(line => line != null && line.Contains(text));
-            }
-        }
-
-        public void WaitFor(string text)
-        {
-            var watch = Stopwatch.StartNew();
-            while (Count(text) == 0)
-            {
-                lock (_lines)
-                {
-                    Assert.True(watch.ElapsedMilliseconds < 5000, "CafeTarget did not print '" + text + "':\n" + string.Join("\n", _lines));
-                }
-                Thread.Sleep(20);
-            }
-        }
-
-        public void Dispose()
-        {
-            if (!_process.HasExited)
-            {
-                _process.Kill();
-            }
-            _process.Dispose();
-        }
     }
 }

@@ -30,7 +30,7 @@ public class TargetTests
     [Fact]
     public void PreviewOnTheCafeTargetFollowsTheTarget()
     {
-        int port = FreePort();
+        int port = CafeTargetProcess.FreePort();
         using (var target = new CafeTargetProcess(port))
         {
             HostIOCafePortMappingChannel.PortMappingPort = port;
@@ -48,15 +48,15 @@ public class TargetTests
                 // ラベル、再生・一時停止・停止: 状態はターゲットから戻ってくる
                 player.Item = new WaveSound { Name = "WSD_Target" };
                 target.WaitFor("SetSoundLabel player=1 label=\"WSD_Target\" -> Stopped");
-                WaitUntil(() => player.State == PreviewPlayerState.Stopped);
+                CafeTargetProcess.WaitUntil(() => player.State == PreviewPlayerState.Stopped);
                 player.Play();
-                WaitUntil(() => player.State == PreviewPlayerState.Playing);
+                CafeTargetProcess.WaitUntil(() => player.State == PreviewPlayerState.Playing);
                 player.Pause();
-                WaitUntil(() => player.State == PreviewPlayerState.Paused);
+                CafeTargetProcess.WaitUntil(() => player.State == PreviewPlayerState.Paused);
                 player.Play();
-                WaitUntil(() => player.State == PreviewPlayerState.Playing);
+                CafeTargetProcess.WaitUntil(() => player.State == PreviewPlayerState.Playing);
                 player.Stop();
-                WaitUntil(() => player.State == PreviewPlayerState.Stopped);
+                CafeTargetProcess.WaitUntil(() => player.State == PreviewPlayerState.Stopped);
                 target.WaitFor("Stop player=1 -> Stopped");
 
                 // プレビュープレイヤのパラメータ(監視が変更を送り、応答を受ける)
@@ -67,7 +67,7 @@ public class TargetTests
                 target.WaitFor("effectAuxBSend=0.25");
                 target.WaitFor("tracksMute=0010000000000000");
                 target.WaitFor("SetPreviewPlayerParameter ack player=1");
-                WaitUntil(() => ViewerPackets.SetPreviewPlayerParameterPacket.Received);
+                CafeTargetProcess.WaitUntil(() => ViewerPackets.SetPreviewPlayerParameterPacket.Received);
 
                 // 変数: 設定はターゲットへ、同期対象の値はターゲットから
                 SeqVariableCafe variable = player.LocalVariables.Edit.Variables[3];
@@ -76,14 +76,14 @@ public class TargetTests
                 player.SetLocalVariables();
                 target.WaitFor("Local player=1 track=0 values=- - - 7 -");
                 manager.Settings.SyncTargetVariables = player.LocalVariables.Current;
-                WaitUntil(() => player.LocalVariables.Current.Variables[3].Value == 7);
+                CafeTargetProcess.WaitUntil(() => player.LocalVariables.Current.Variables[3].Value == 7);
 
                 SetOutputModePacket.Send(ToolSoundOutputMode.Surround, ToolSoundOutputMode.Monaural);
                 target.WaitFor("SetOutputMode main=Surround drc=Monaural");
 
                 // ターゲットが止まるとプレイヤは PC に戻る
                 target.Kill();
-                WaitUntil(() => manager.PreviewPlayerType == PreviewPlayerType.PCPlayer, 10000);
+                CafeTargetProcess.WaitUntil(() => manager.PreviewPlayerType == PreviewPlayerType.PCPlayer, 10000);
                 Assert.False(CommManager.Instance.IsConnected);
                 Assert.NotNull(CommManager.Instance.LastError);
             }
@@ -98,7 +98,7 @@ public class TargetTests
     [Fact]
     public void ConnectWithoutTargetFailsQuicklyAndPlayersStayOnThePC()
     {
-        HostIOCafePortMappingChannel.PortMappingPort = FreePort();
+        HostIOCafePortMappingChannel.PortMappingPort = CafeTargetProcess.FreePort();
         PreviewManagerCafe.Instance.InvokeControl = null;
         var manager = new PreviewPlayerManagerCafe();
         manager.Initialize();
@@ -223,7 +223,7 @@ public class TargetTests
         CommManager.Instance.LastError = null;
         Assert.True(ping.Connect(null, "127.0.0.1"));
         CommManager.Instance.Add("PingTest", null, ping);
-        WaitUntil(() => CommManager.Instance.GetState("PingTest") == ConnectionState.Disconnected);
+        CafeTargetProcess.WaitUntil(() => CommManager.Instance.GetState("PingTest") == ConnectionState.Disconnected);
         Assert.Contains("Invalid ping", CommManager.Instance.LastError);
         listener.Stop();
     }
@@ -235,24 +235,7 @@ public class TargetTests
         return stream.ToArray();
     }
 
-    private static int FreePort()
-    {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        return port;
-    }
 
-    private static void WaitUntil(Func<bool> condition, int timeout = 5000)
-    {
-        var watch = Stopwatch.StartNew();
-        while (!condition())
-        {
-            Assert.True(watch.ElapsedMilliseconds < timeout, "timed out");
-            Thread.Sleep(20);
-        }
-    }
 
     /// <summary>
     /// 127.0.0.1 のポートへ直接チャンネルを開くエンドポイント(ping の試験用)
@@ -304,74 +287,6 @@ public class TargetTests
 
         public void Disconnect()
         {
-        }
-    }
-
-    /// <summary>
-    /// stubs/CafeTarget を別プロセスで動かし、その出力を集める
-    /// </summary>
-    private class CafeTargetProcess : IDisposable
-    {
-        private readonly Process _process;
-        private readonly List<string> _lines = new List<string>();
-
-        public CafeTargetProcess(int port)
-        {
-            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CafeTarget.exe");
-            if (!File.Exists(exe))
-            {
-                exe = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/CafeTarget/bin/Debug/net48/CafeTarget.exe"));
-            }
-            _process = new Process
-            {
-                StartInfo = new ProcessStartInfo("mono", "\"" + exe + "\" " + port)
-                {
-                    UseShellExecute = false,
-                    RedirectStandardInput = true,
-                    RedirectStandardOutput = true,
-                },
-            };
-            _process.OutputDataReceived += (sender, e) =>
-            {
-                lock (_lines)
-                {
-                    _lines.Add(e.Data);
-                }
-            };
-            _process.Start();
-            _process.BeginOutputReadLine();
-            WaitFor("port mapping on 127.0.0.1:" + port);
-        }
-
-        public void WaitFor(string text)
-        {
-            var watch = Stopwatch.StartNew();
-            while (true)
-            {
-                lock (_lines)
-                {
-                    if (_lines.Any(line => line != null && line.Contains(text)))
-                    {
-                        return;
-                    }
-                    Assert.True(watch.ElapsedMilliseconds < 5000, "CafeTarget did not print '" + text + "':\n" + string.Join("\n", _lines));
-                }
-                Thread.Sleep(20);
-            }
-        }
-
-        public void Kill()
-        {
-            if (!_process.HasExited)
-            {
-                _process.Kill();
-            }
-        }
-
-        public void Dispose()
-        {
-            Kill();
-            _process.Dispose();
         }
     }
 }
