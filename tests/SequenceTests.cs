@@ -148,6 +148,42 @@ public class SequenceTests
         Assert.Equal(new[] { "Main", "Track0", "Track1" }, smf.LabelInfoList.Select(label => label.Name));
     }
 
+    [Fact]
+    public void ConvertersThatWriteMuchOnStandardErrorDoNotBlockTheLoad()
+    {
+        ExporterConsole.EnsureEntryAssembly();
+        var traits = new FormsApplicationCafe().Traits.ConversionTraits;
+        var dir = NewTempDir();
+        var converter = Path.Combine(dir, "converter.sh");
+        File.WriteAllText(converter, "#!/bin/sh\nyes 'error: bad line' | head -n 20000 >&2\nexit 1\n");
+        System.Diagnostics.Process.Start("chmod", "+x \"" + converter + "\"").WaitForExit();
+        var text = Path.Combine(dir, "main.fseq");
+        File.WriteAllText(text, "Main:\n    fin\n");
+        var smf = Path.Combine(dir, "smf.mid");
+        File.Copy(Path.Combine(ExampleDir, "seq", "smf.mid"), smf);
+
+        var textConverter = traits.SequenceSoundTextConverterPath;
+        var smfConverter = traits.SmfConverterPath;
+        traits.SequenceSoundTextConverterPath = converter;
+        traits.SmfConverterPath = converter;
+        try
+        {
+            // 変換に失敗したファイルは読めません (null)。エラー出力でパイプが詰まって止まることはありません。
+            var load = System.Threading.Tasks.Task.Run(() => new[]
+            {
+                SeqFileManagerCafe.Instance.LoadFile(text, SeqFileManagerCafe.FileType.Text),
+                SeqFileManagerCafe.Instance.LoadFile(smf, SeqFileManagerCafe.FileType.Smf),
+            });
+            Assert.True(load.Wait(TimeSpan.FromSeconds(30)));
+            Assert.Equal(new SeqFileManagerCafe.SeqFileInfo[] { null, null }, load.Result);
+        }
+        finally
+        {
+            traits.SequenceSoundTextConverterPath = textConverter;
+            traits.SmfConverterPath = smfConverter;
+        }
+    }
+
     /// <summary>
     /// シーケンスサウンド SEQ_Test を 1 つだけ持つプロジェクトを書きます。
     /// </summary>

@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
+using BraraTia.SoundMaker.FileFormats;
+using BraraTia.SoundMaker.Preview;
 using BraraTia.SoundMaker.Windows.Forms;
 using Xunit;
 
@@ -306,5 +308,28 @@ public class WaveExportTests : IDisposable
         project = WriteProject(WaveSoundSet("", WaveSound("WSD_Missing", "FilePath=missing.wav")));
         Assert.False(Run(out output, out error, project));
         Assert.Contains("File not found: \"" + missing + "\"", error);
+    }
+
+    [Fact]
+    public void ReloadKeepsTheLoopSettingsOfAWaveAndDropsABankThatNoLongerReads()
+    {
+        var wave = WriteWav("stereo.wav", 32000, 400, 800, Ramp(1000, 20), Ramp(1000, -20));
+        var info = WaveFileManagerCafe.Instance.LoadFile(wave, false, null, null);
+        Assert.False(info.IsLoop);
+
+        // 2 チャンネルのファイルから 1 チャンネルだけ使う波形情報は 1 チャンネルです。
+        Assert.Equal(1, info.ToWaveInfo(1, 1).numChannels);
+
+        File.SetLastWriteTime(wave, DateTime.Now.AddMinutes(1));
+        WaveFileManagerCafe.Instance.Reload();
+        Assert.False(info.IsLoop);
+
+        var bank = Path.Combine(_dir, "Test.fbnk");
+        File.WriteAllText(bank, "<BankFile><Body><Bank /></Body></BankFile>");
+        Assert.NotNull(BankFileManagerCafe.Instance.LoadFile(bank));
+        File.WriteAllText(bank, "<BankFile>");
+        File.SetLastWriteTime(bank, DateTime.Now.AddMinutes(1));
+        BankFileManagerCafe.Instance.Reload();
+        Assert.Null(BankFileManagerCafe.Instance.LoadFile(bank));
     }
 }

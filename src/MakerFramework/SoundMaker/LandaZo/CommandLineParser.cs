@@ -205,7 +205,7 @@ namespace BraraTia.WaveExporterCafe
                                 var parentRule = rules[parentOptionName];
                                 if (!parentRule.IsValidTooLittle(parameterCount))
                                 {
-                                    return new Result(Result.Kinds.TooLittleOptionParameters, optionName);
+                                    return new Result(Result.Kinds.TooLittleOptionParameters, parentOptionName);
                                 }
                             }
                             parentOptionName = optionName;

@@ -74,7 +74,7 @@ namespace BraraTia.SoundMaker.FileFormats
         /// </summary>
         public void Reload()
         {
-            foreach (var info in bankFiles.Values)
+            foreach (var info in new List<BankFileInfo>(bankFiles.Values))
             {
                 // ファイルの更新を確認
                 var lastModifiedTime = File.GetLastWriteTime(info.FilePath);
@@ -83,7 +83,7 @@ namespace BraraTia.SoundMaker.FileFormats
                     if (!info.Open(info.FilePath))
                     {
                         // 開き直しに失敗した場合はキャッシュから消す
-                        bankFiles.Remove(info.FilePath);
+                        bankFiles.Remove(PathUtility.GetFullPath(info.FilePath));
                     }
                 }
             }
@@ -125,13 +125,21 @@ namespace BraraTia.SoundMaker.FileFormats
             /// Bankファイルを開きます。
             /// </summary>
             /// <param name="filePath"></param>
+            /// <returns>開けなかった場合は false を返します。</returns>
             public bool Open(string filePath)
             {
-                this.lastModifiedTime = File.GetLastWriteTime(filePath);
-                using (var fileStream = File.Open(filePath, FileMode.Open, FileAccess.Read, FileShare.Read))
+                try
                 {
-                    var serializer = new XmlSerializer(typeof(XmlBankFile));
-                    this.bank = serializer.Deserialize(fileStream) as XmlBankFile;
+                    this.lastModifiedTime = File.GetLastWriteTime(filePath);
+                    using (var fileStream = File.Open(filePath, FileMode.Open, FileAccess.Read, FileShare.Read))
+                    {
+                        var serializer = new XmlSerializer(typeof(XmlBankFile));
+                        this.bank = serializer.Deserialize(fileStream) as XmlBankFile;
+                    }
+                }
+                catch
+                {
+                    return false;
                 }
                 this.filePath = filePath;
                 return true;

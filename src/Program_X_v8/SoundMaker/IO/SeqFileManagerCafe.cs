@@ -71,6 +71,7 @@ namespace BraraTia.SoundMaker.FileFormats
                     if (!info.Open(filePath, fileType))
                     {
                         // 開き直しに失敗した場合はキャッシュから消す
+                        info.Dispose();
                         seqFiles.Remove(cachePath);
                         return null;
                     }
@@ -114,7 +115,8 @@ namespace BraraTia.SoundMaker.FileFormats
                     if (!info.Open(info.FilePath, info.FileType))
                     {
                         // 開き直しに失敗した場合はキャッシュから消す
-                        seqFiles.Remove(info.FilePath);
+                        info.Dispose();
+                        seqFiles.Remove(PathUtility.GetFullPath(info.FilePath));
                     }
                 }
             }
@@ -289,6 +291,10 @@ namespace BraraTia.SoundMaker.FileFormats
                 }
                 this.filePath = filePath;
                 this.fileType = fileType;
+                if (this.seqDataHandle.IsAllocated)
+                {
+                    this.seqDataHandle.Free();
+                }
                 this.seqDataHandle = GCHandle.Alloc(this.seqData, GCHandleType.Pinned);
                 return true;
             }
@@ -355,6 +361,7 @@ namespace BraraTia.SoundMaker.FileFormats
                             }
                         };
                         process.Start();
+                        process.BeginErrorReadLine();
                         process.WaitForExit();
                         if (process.ExitCode != 0)
                         {
@@ -392,6 +399,7 @@ namespace BraraTia.SoundMaker.FileFormats
                             }
                         };
                         process.Start();
+                        process.BeginErrorReadLine();
                         process.WaitForExit();
                         if (process.ExitCode != 0)
                         {

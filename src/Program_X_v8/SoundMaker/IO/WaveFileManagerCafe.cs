@@ -55,7 +55,7 @@ namespace BraraTia.SoundMaker.FileFormats
             var fullPath = PathUtility.GetFullPath(filePath);
 
             WaveFileInfo info;
-            var cacheKey = this.GetKey(filePath, isLoop, loopStart, loopEnd);
+            var cacheKey = this.GetKey(fullPath, isLoop, loopStart, loopEnd);
             if (this.waveFiles.Contains(cacheKey))
             {
                 info = (WaveFileInfo)this.waveFiles[cacheKey];
@@ -172,6 +172,15 @@ namespace BraraTia.SoundMaker.FileFormats
 
             private long? originalLoopStartFrame = null;
 
+            /// <summary>
+            /// 開くときに指定されたループの設定です。開き直すときにも使います。
+            /// </summary>
+            private bool? openIsLoop = null;
+
+            private int? openLoopStartFrame = null;
+
+            private int? openLoopEndFrame = null;
+
             private bool isDisposed;
 
             private WaveFile waveFile;
@@ -228,7 +237,7 @@ namespace BraraTia.SoundMaker.FileFormats
             {
                 get
                 {
-                    return this.loopEndFrame ?? this.WaveFile.LoopStartFrame;
+                    return this.loopEndFrame ?? this.WaveFile.LoopEndFrame;
                 }
             }
 
@@ -247,16 +256,16 @@ namespace BraraTia.SoundMaker.FileFormats
 
             public void Invalidate()
             {
-                this.waveDataPtrArray = null;
+                this.FreeWaveData();
             }
 
             /// <summary>
-            /// 波形ファイルを開き直します。
+            /// 波形ファイルを前回と同じループの設定で開き直します。
             /// </summary>
             /// <param name="filePath">ファイルパス</param>
             public void Open(string filePath)
             {
-                this.Open(filePath, null, null, null);
+                this.Open(filePath, this.openIsLoop, this.openLoopStartFrame, this.openLoopEndFrame);
             }
 
             /// <summary>
@@ -266,6 +275,9 @@ namespace BraraTia.SoundMaker.FileFormats
             public void Open(string filePath, bool? isLoop, int? loopStartFrame, int? loopEndFrame)
             {
                 this.lastModifiedTime = File.GetLastWriteTime(filePath);
+                this.openIsLoop = isLoop;
+                this.openLoopStartFrame = loopStartFrame;
+                this.openLoopEndFrame = loopEndFrame;
                 using (var reader = WaveFileReader.CreateInstance(filePath))
                 {
                     this.waveFile = reader.Open(filePath);

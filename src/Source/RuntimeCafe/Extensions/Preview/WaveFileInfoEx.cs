@@ -28,7 +28,7 @@ namespace BraraTia.SoundMaker.Preview
 
             waveInfo.format                  = SampleFormat.Pcm16;
             waveInfo.loopFlag                = isLoop;
-            waveInfo.numChannels             = waveFile.ChannelCount;
+            waveInfo.numChannels             = channelCount;
             waveInfo.sampleRate              = waveFile.SampleRate;
             waveInfo.loopStart               = (uint)( isLoop ? value.LoopStartFrame : 0 );
             waveInfo.loopEnd                 = (uint)( isLoop ? value.LoopEndFrame : waveFile.FrameCount );
