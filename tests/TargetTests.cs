@@ -68,6 +68,8 @@ public class TargetTests
                 target.WaitFor("tracksMute=0010000000000000");
                 target.WaitFor("SetPreviewPlayerParameter ack player=1");
                 CafeTargetProcess.WaitUntil(() => ViewerPackets.SetPreviewPlayerParameterPacket.Received);
+                player.Paramters.BiquadType = (BiquadType)1;
+                target.WaitFor("biquadType=1");
 
                 // 変数: 設定はターゲットへ、同期対象の値はターゲットから
                 SeqVariableCafe variable = player.LocalVariables.Edit.Variables[3];
@@ -183,17 +185,25 @@ public class TargetTests
     }
 
     [Fact]
-    public void ViewerPacketOfUnknownTypeSkipsItsPayload()
+    public void ViewerPacketOfUnknownTypeOrWithoutATargetSkipsItsPayload()
     {
-        byte[] stream = { 0, 0, 0x77, 0x77, 0, 0, 0, 3, 1, 2, 3, 0, 0, 0x03, 0x52, 0, 0, 0, 4, 0, 0, 0, 0 };
+        // 種類の分からないパケット、受け取り先のないサウンド情報(項目 2 個)、パラメータの応答
+        byte[] stream =
+        {
+            0, 0, 0x77, 0x77, 0, 0, 0, 3, 1, 2, 3,
+            0, 0, 0x03, 0x43, 0, 0, 0, 20, 0, 0, 0, 12, 0, 0, 0, 2, 0, 0, 0, 4, 0, 0, 0, 1, 0, 0, 0, 3,
+            0, 0, 0x03, 0x52, 0, 0, 0, 4, 0, 0, 0, 0,
+        };
         var reader = new ProtocolSoundReader(new MemoryStream(stream));
-        var header = new CommPacketHeader(reader);
-        ViewerPacket unknown = ViewerPacket.Create(header);
-        Assert.NotNull(unknown);
-        unknown.Read(reader, header);
+        ViewerPackets.GetSoundInformationPacket.Target = null;
+        for (int i = 0; i < 2; i++)
+        {
+            var skipped = new CommPacketHeader(reader);
+            ViewerPacket.Create(skipped).Read(reader, skipped);
+        }
 
         ViewerPackets.SetPreviewPlayerParameterPacket.Received = false;
-        header = new CommPacketHeader(reader);
+        var header = new CommPacketHeader(reader);
         ViewerPacket ack = ViewerPacket.Create(header);
         Assert.IsType<ViewerPackets.SetPreviewPlayerParameterPacket>(ack);
         ack.Read(reader, header);
@@ -226,6 +236,24 @@ public class TargetTests
         CafeTargetProcess.WaitUntil(() => CommManager.Instance.GetState("PingTest") == ConnectionState.Disconnected);
         Assert.Contains("Invalid ping", CommManager.Instance.LastError);
         listener.Stop();
+    }
+
+    [Fact]
+    public void ChannelReceiveGivesUpAfterItsOneSecondTimeout()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var channel = (HostIOCafeChannel)HostIOCafeChannel.Open(((IPEndPoint)listener.LocalEndpoint).Port, "MCS_Test");
+        try
+        {
+            var read = System.Threading.Tasks.Task.Run(() => Assert.Throws<IOException>(() => channel.TcpClient.GetStream().ReadByte()));
+            Assert.True(read.Wait(5000));
+        }
+        finally
+        {
+            channel.Dispose();
+            listener.Stop();
+        }
     }
 
     private static byte[] Write(Action<ProtocolSoundWriter> write)

@@ -125,7 +125,14 @@ namespace PreviewExample
                 }
                 if (words[0] == "sleep")
                 {
-                    Thread.Sleep(int.Parse(words[1]));
+                    try
+                    {
+                        Thread.Sleep(int.Parse(words[1]));
+                    }
+                    catch (Exception ex)
+                    {
+                        Console.WriteLine("error: " + ex.Message);
+                    }
                     continue;
                 }
 

@@ -43,6 +43,8 @@ namespace Cyletec.Alto.Foundation.Communications
         public HostIOCafePortMappingChannel()
             : base(PortMappingPort)
         {
+            // 通知はいつ届くか分からないので、受信はタイムアウトさせません
+            ReceiveTimeout = 0;
         }
 
         /// <summary>

@@ -201,7 +201,15 @@ namespace BraraTia.SoundMaker.Preview
             if (MaxPlayerCount < playerCount)
                 throw new ArgumentOutOfRangeException();
 
+            if (_settings != null)
+            {
+                _settings.Dispose();
+            }
             _settings = new PreviewPlayerSettingsCafe(this);
+            foreach (PreviewPlayerCafe player in _previewPlayers)
+            {
+                player.Dispose();
+            }
             _previewPlayers.Clear();
 
             // プレイヤの作成

@@ -482,7 +482,7 @@ namespace BraraTia.SoundMaker.Preview
                 throw new FileNotFoundException("file not found.", this.Sound.FilePath);
             }
 
-            GetSeqFileReader();
+            GetSeqFileReader().Dispose();
             try
             {
                 // サウンドセットが持つ波形を読み込む

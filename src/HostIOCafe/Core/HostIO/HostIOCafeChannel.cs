@@ -182,8 +182,8 @@ namespace Cyletec.Alto.Foundation.Communications
         {
             this.tcpClient = new TcpClient( "127.0.0.1" , this.port );
             this.ApplyKeepAliveTimeout();
-            this.SendTimeout = this.tcpClient.SendTimeout;
-            this.ReceiveTimeout = this.tcpClient.ReceiveTimeout;
+            this.tcpClient.SendTimeout = this.SendTimeout;
+            this.tcpClient.ReceiveTimeout = this.ReceiveTimeout;
             this.cachedStream = new HostIOCafeStream( this.tcpClient.GetStream() );
         }
 

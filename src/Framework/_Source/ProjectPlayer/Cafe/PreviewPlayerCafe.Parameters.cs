@@ -683,7 +683,14 @@ namespace BraraTia.SoundMaker.Preview
                 }
                 set
                 {
+                    if (value == _biquadType)
+                    {
+                        return;
+                    }
+
                     _biquadType = value;
+
+                    DispatchEvent();
                 }
             }
 
@@ -748,7 +755,9 @@ namespace BraraTia.SoundMaker.Preview
                         return;
                     }
 
+                    _mainOut.ParameterChanged -= OnVolumeParameterChanged;
                     _mainOut = value;
+                    _mainOut.ParameterChanged += new EventHandler(OnVolumeParameterChanged);
 
                     DispatchEvent();
                 }
@@ -763,7 +772,9 @@ namespace BraraTia.SoundMaker.Preview
                 set
                 {
                     if (object.ReferenceEquals(value, drcOut)) return;
+                    drcOut.ParameterChanged -= OnVolumeParameterChanged;
                     drcOut = value;
+                    drcOut.ParameterChanged += new EventHandler(OnVolumeParameterChanged);
                     DispatchEvent();
                 }
             }
@@ -781,7 +792,15 @@ namespace BraraTia.SoundMaker.Preview
                         return;
                     }
 
+                    foreach (VolumeParameter remoteOut in _remoteOut)
+                    {
+                        remoteOut.ParameterChanged -= OnVolumeParameterChanged;
+                    }
                     _remoteOut = value;
+                    foreach (VolumeParameter remoteOut in _remoteOut)
+                    {
+                        remoteOut.ParameterChanged += new EventHandler(OnVolumeParameterChanged);
+                    }
 
                     DispatchEvent();
                 }
@@ -1093,7 +1112,15 @@ namespace BraraTia.SoundMaker.Preview
                         return;
                     }
 
+                    foreach (TrackParameter trackParameter in _tracksParameter)
+                    {
+                        trackParameter.ParameterChanged -= OnVolumeParameterChanged;
+                    }
                     _tracksParameter = value;
+                    foreach (TrackParameter trackParameter in _tracksParameter)
+                    {
+                        trackParameter.ParameterChanged += new EventHandler(OnVolumeParameterChanged);
+                    }
 
                     DispatchEvent();
                 }

@@ -204,6 +204,11 @@ namespace BraraTia.SoundMaker.Preview
                     _waiting = true;
                     _repeatTimer.Change(RepeatPlayInterval, -1);
                 }
+
+                public void Dispose()
+                {
+                    _repeatTimer.Dispose();
+                }
             }
 
             private PreviewPlayerCafe _parent;
@@ -778,6 +783,7 @@ namespace BraraTia.SoundMaker.Preview
                 }
 
                 _repeatInvoker.Enabled = false;
+                _repeatInvoker.Dispose();
 
                 _repeatInvoker = new RepeatInvoker(OnRepeat);
 

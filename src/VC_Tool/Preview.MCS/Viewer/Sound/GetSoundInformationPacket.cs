@@ -73,7 +73,7 @@ namespace BraraTia.SoundMaker.Preview.MCS.Viewer
             // Mapの指定がなければ読み捨て
             if (_informations == null)
             {
-                reader.ReadBytes((int)header.Size);
+                reader.ReadBytes((int)header.Size - ToolSoundItemContainer.Size);
                 return;
             }
 

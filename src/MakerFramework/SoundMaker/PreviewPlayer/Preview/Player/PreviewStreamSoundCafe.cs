@@ -44,6 +44,10 @@ namespace BraraTia.SoundMaker.Preview
         {
             Stop();
 
+            foreach (var channel in _channels)
+            {
+                channel.Dispose();
+            }
             _channels.Clear();
 
             SoundSystemCafe.LockSoundThread();

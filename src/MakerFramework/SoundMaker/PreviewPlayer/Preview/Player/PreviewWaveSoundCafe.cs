@@ -28,6 +28,10 @@ namespace BraraTia.SoundMaker.Preview
         {
             Stop();
 
+            if (_channel != null)
+            {
+                _channel.Dispose();
+            }
             _channel = new PreviewWaveChannelCafe(Sound, RendererType);
         }
 
