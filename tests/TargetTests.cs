@@ -199,7 +199,9 @@ public class TargetTests
         for (int i = 0; i < 2; i++)
         {
             var skipped = new CommPacketHeader(reader);
-            ViewerPacket.Create(skipped).Read(reader, skipped);
+            ViewerPacket packet = ViewerPacket.Create(skipped);
+            Assert.NotNull(packet);
+            packet.Read(reader, skipped);
         }
 
         ViewerPackets.SetPreviewPlayerParameterPacket.Received = false;

@@ -201,15 +201,12 @@ namespace BraraTia.SoundMaker.Preview
             if (MaxPlayerCount < playerCount)
                 throw new ArgumentOutOfRangeException();
 
+            // 初期化済みなら、今のプレイヤと設定を終了処理してから作り直す
             if (_settings != null)
             {
-                _settings.Dispose();
+                Uninitialize();
             }
             _settings = new PreviewPlayerSettingsCafe(this);
-            foreach (PreviewPlayerCafe player in _previewPlayers)
-            {
-                player.Dispose();
-            }
             _previewPlayers.Clear();
 
             // プレイヤの作成
