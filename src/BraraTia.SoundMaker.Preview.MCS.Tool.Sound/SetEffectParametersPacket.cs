@@ -133,9 +133,9 @@ namespace BraraTia.SoundMaker.Preview.MCS.Tool.Sound
             container.Write(writer);
 
             // パラメータ
-            foreach (EffectParameterSetCafe setCafe in this._parameterSets)
+            foreach (EffectParameterSetCafe parameterSet in this._parameterSets)
             {
-                setCafe.Selected.Write(writer);
+                parameterSet.Selected.Write(writer);
             }
 
             return header;

@@ -77,14 +77,14 @@ namespace BraraTia.SoundMaker.Preview
             _multiChannelChorus = new MultiChannelChorusParameterCafe(id);
             _multiChannelDelay = new MultiChannelDelayParameterCafe(id);
 
-            _noEffect.ParameterChanged += OnEffectParamterChanged;
-            _reverbHi.ParameterChanged += OnEffectParamterChanged;
-            _reverbStd.ParameterChanged += OnEffectParamterChanged;
-            _chorus.ParameterChanged += OnEffectParamterChanged;
-            _delay.ParameterChanged += OnEffectParamterChanged;
-            _multiChannelReverb.ParameterChanged += OnEffectParamterChanged;
-            _multiChannelChorus.ParameterChanged += OnEffectParamterChanged;
-            _multiChannelDelay.ParameterChanged += OnEffectParamterChanged;
+            _noEffect.ParameterChanged += OnEffectParameterChanged;
+            _reverbHi.ParameterChanged += OnEffectParameterChanged;
+            _reverbStd.ParameterChanged += OnEffectParameterChanged;
+            _chorus.ParameterChanged += OnEffectParameterChanged;
+            _delay.ParameterChanged += OnEffectParameterChanged;
+            _multiChannelReverb.ParameterChanged += OnEffectParameterChanged;
+            _multiChannelChorus.ParameterChanged += OnEffectParameterChanged;
+            _multiChannelDelay.ParameterChanged += OnEffectParameterChanged;
 
             _selected = _noEffect;
         }
@@ -113,7 +113,7 @@ namespace BraraTia.SoundMaker.Preview
         /// <summary>
         /// エフェクトが変更された場合に送出されるイベント
         /// </summary>
-        private void OnEffectParamterChanged(object sender, EventArgs e)
+        private void OnEffectParameterChanged(object sender, EventArgs e)
         {
             if (this.EffectParameterChanged != null)
             {

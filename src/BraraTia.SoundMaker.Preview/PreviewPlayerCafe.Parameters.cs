@@ -453,7 +453,7 @@ namespace BraraTia.SoundMaker.Preview
 
             private TrackParameter[] _tracksParameter;
 
-            private LocableMethodInvoker _parameterChangedInvoker = new LocableMethodInvoker();
+            private LockableMethodInvoker _parameterChangedInvoker = new LockableMethodInvoker();
 
             public Parameters(PreviewPlayerCafe parent)
             {

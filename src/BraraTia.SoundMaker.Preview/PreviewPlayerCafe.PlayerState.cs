@@ -623,7 +623,7 @@ namespace BraraTia.SoundMaker.Preview
                     return;
                 }
 
-                bool playerStateChangedFirevedForcibly = (_state.Type == PreviewPlayerState.Stopped)
+                bool firePlayerStateChangedForcibly = (_state.Type == PreviewPlayerState.Stopped)
                      && _state.Type != _repeatInvoker.State;
 
                 _repeatInvoker.State = PreviewPlayerState.Stopped;
@@ -631,7 +631,7 @@ namespace BraraTia.SoundMaker.Preview
 
                 _state.Stop();
 
-                if (playerStateChangedFirevedForcibly && this.PlayerStateChanged != null)
+                if (firePlayerStateChangedForcibly && this.PlayerStateChanged != null)
                 {
                     // ResetRepeatPlayerによりPlayerStateChangedが呼ばれない為
                     this.PlayerStateChanged(this, EventArgs.Empty);

@@ -33,7 +33,7 @@ namespace BraraTia.SoundMaker.Preview
 
         private TrackVariableContainerSetsCafe _trackVariableSets;
 
-        private LocableMethodInvoker _stateChangedInvoker = new LocableMethodInvoker();
+        private LockableMethodInvoker _stateChangedInvoker = new LockableMethodInvoker();
 
         public PreviewPlayerCafe(PreviewPlayerManagerCafe parent, uint index)
         {

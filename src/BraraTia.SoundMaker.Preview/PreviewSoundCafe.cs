@@ -203,7 +203,7 @@ namespace BraraTia.SoundMaker.Preview
 
 #endregion
 
-                    int totalSampleBytes = maxDuration * 1000;
+                    int maxElapsedTime = maxDuration * 1000;
 
                     // バッファ
                     var buffer = new short[Global.CHANNEL_COUNT * Global.MSEC_PER_FRAME * sampleRate / 1000];
@@ -225,9 +225,9 @@ namespace BraraTia.SoundMaker.Preview
                            SoundSystemCafe.GetActiveVoiceCount() > 0)
                     {
                         elapsedTime += Global.MSEC_PER_FRAME;
-                        if (elapsedTime >= totalSampleBytes)
+                        if (elapsedTime >= maxElapsedTime)
                         {
-                            // 最大音声出力バイト数に達した場合は、サウンドを停止し、
+                            // 最大出力時間に達した場合は、サウンドを停止し、
                             // 出力を終了します。
 
                             Stop(); // notes: このStopを呼ぶと、bw.Seek()部分で停止する問題が解消する
@@ -625,10 +625,10 @@ namespace BraraTia.SoundMaker.Preview
         /// <summary>
         /// 音の再生パラメータを設定する。
         /// </summary>
-        /// <param name="parameterNamme">
+        /// <param name="parameterName">
         /// サウンドに設定するパラメータ
         /// </param>
-        public override void SetParameter(string parameterNamme)
+        public override void SetParameter(string parameterName)
         {
             Single volume = this.Sound.Volume / 127.0f;
 
@@ -663,7 +663,7 @@ namespace BraraTia.SoundMaker.Preview
 
                 uint sampleRate = 32000;
 
-                int totalSampleBytes = maxDuration * 1000;
+                int maxElapsedTime = maxDuration * 1000;
 
                 // バッファ
                 var buffer = new short[Global.CHANNEL_COUNT * Global.MSEC_PER_FRAME * sampleRate / 1000];
@@ -682,9 +682,9 @@ namespace BraraTia.SoundMaker.Preview
                 {
                     elapsedTime += Global.MSEC_PER_FRAME;
 
-                    if (elapsedTime >= totalSampleBytes)
+                    if (elapsedTime >= maxElapsedTime)
                     {
-                        // 最大音声出力バイト数に達した場合は、サウンドを停止し、
+                        // 最大出力時間に達した場合は、サウンドを停止し、
                         // 出力を終了します。
 
                         Stop();

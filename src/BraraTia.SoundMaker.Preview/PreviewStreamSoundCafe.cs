@@ -141,7 +141,7 @@ namespace BraraTia.SoundMaker.Preview
             }
         }
 
-        public override void SetParameter(string parameterNamme)
+        public override void SetParameter(string parameterName)
         {
             foreach (PreviewStreamChannelCafe channel in _channels)
             {

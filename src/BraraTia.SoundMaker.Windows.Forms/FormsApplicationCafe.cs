@@ -81,9 +81,9 @@ namespace BraraTia.SoundMaker.Windows.Forms
         /// <summary>
         /// 波形出力用のアプリケーション設定です。
         /// </summary>
-        private class AppConfigurationWaveExpoter : AppConfiguration
+        private class AppConfigurationWaveExporter : AppConfiguration
         {
-            public AppConfigurationWaveExpoter()
+            public AppConfigurationWaveExporter()
                 : base("Cafe", "0.0.0.0")
             {
                 EnabledAACInternal = true;
@@ -136,7 +136,7 @@ namespace BraraTia.SoundMaker.Windows.Forms
             }
             catch
             {
-                WriteErrorLine(SoundProjectWaveExporterCafe.Resources.MessageResource.CommandLine_ErrorMessage_Error + SoundProjectWaveExporterCafe.Resources.MessageResource.CommandLine_ErrorMessage_Augments);
+                WriteErrorLine(SoundProjectWaveExporterCafe.Resources.MessageResource.CommandLine_ErrorMessage_Error + SoundProjectWaveExporterCafe.Resources.MessageResource.CommandLine_ErrorMessage_Arguments);
                 Console.WriteLine("--");
 
                 WriteUsage();
@@ -207,13 +207,13 @@ namespace BraraTia.SoundMaker.Windows.Forms
             catch (FileNotFoundException ex)
             {
                 WriteErrorLine(SoundProjectWaveExporterCafe.Resources.MessageResource.CommandLine_ErrorMessage_Error + SoundProjectWaveExporterCafe.Resources.MessageResource.CommandLine_ErrorMessage_NotFoundFile + "\"" + ex.FileName + "\"");
-                WriteErrorLine(SoundProjectWaveExporterCafe.Resources.MessageResource.CommandLine_ErrorMessage_ExporterFaied);
+                WriteErrorLine(SoundProjectWaveExporterCafe.Resources.MessageResource.CommandLine_ErrorMessage_ExporterFailed);
                 return false;
             }
             catch (Exception ex)
             {
                 WriteErrorLine(SoundProjectWaveExporterCafe.Resources.MessageResource.CommandLine_ErrorMessage_Error + ex.Message);
-                WriteErrorLine(SoundProjectWaveExporterCafe.Resources.MessageResource.CommandLine_ErrorMessage_ExporterFaied);
+                WriteErrorLine(SoundProjectWaveExporterCafe.Resources.MessageResource.CommandLine_ErrorMessage_ExporterFailed);
                 return false;
             }
             finally
@@ -344,33 +344,33 @@ namespace BraraTia.SoundMaker.Windows.Forms
 
                     if (parser.ContainsOption("-t"))
                     {
-                        var values2 = parser.GetOptionValues("-t");
+                        var optionValues = parser.GetOptionValues("-t");
 
-                        if (values2.Length == 0)
+                        if (optionValues.Length == 0)
                             throw new Exception();
 
-                        if (values2.Length > 1)
+                        if (optionValues.Length > 1)
                         {
-                            var value = values2[1];
+                            var value = optionValues[1];
                             if (value != null && value != string.Empty)
                                 settings.FilePaths.Add(value);
                         }
 
-                        settings.MaxDuration = int.Parse(values2[0]);
+                        settings.MaxDuration = int.Parse(optionValues[0]);
                         if (settings.MaxDuration <= 0)
                             throw new Exception();
                     }
 
                     if (parser.ContainsOption("-r"))
                     {
-                        var values2 = parser.GetOptionValues("-r");
-                        settings.SamplingRate = GetSamplingRate(values2, settings);
+                        var optionValues = parser.GetOptionValues("-r");
+                        settings.SamplingRate = GetSamplingRate(optionValues, settings);
                     }
 
                     if (parser.ContainsOption("--samplingrate"))
                     {
-                        var values2 = parser.GetOptionValues("--samplingrate");
-                        settings.SamplingRate = GetSamplingRate(values2, settings);
+                        var optionValues = parser.GetOptionValues("--samplingrate");
+                        settings.SamplingRate = GetSamplingRate(optionValues, settings);
                     }
 
                     if (parser.ContainsOption("-s"))
@@ -426,12 +426,12 @@ namespace BraraTia.SoundMaker.Windows.Forms
                     target.FilePaths.Add(value);
             }
 
-            var num = int.Parse(options[0]);
+            var samplingRateKHz = int.Parse(options[0]);
 
             // LORVELIN_SoundMaker_enable_48kHzファイルが実行ファイルのフォルダに存在しない場合、強制的に32kHzで書き出す
-            if (num == 32 || enabled48kHz == false)
+            if (samplingRateKHz == 32 || enabled48kHz == false)
                 return OutputWaveFileRenderType.k32KHz;
-            else if (num == 48)
+            else if (samplingRateKHz == 48)
                 return OutputWaveFileRenderType.k48KHz;
             else
                 throw new Exception();
@@ -462,7 +462,7 @@ namespace BraraTia.SoundMaker.Windows.Forms
             Console.WriteLine(programCopyright);
             Console.WriteLine();
             Console.WriteLine(SoundProjectWaveExporterCafe.Resources.MessageResource.CommandLine_UsageMessage_Usage);
-            Console.WriteLine("  " + processName + " " + SoundProjectWaveExporterCafe.Resources.MessageResource.CommandLine_UsageMessage_Augments);
+            Console.WriteLine("  " + processName + " " + SoundProjectWaveExporterCafe.Resources.MessageResource.CommandLine_UsageMessage_Arguments);
             Console.WriteLine();
             Console.WriteLine(SoundProjectWaveExporterCafe.Resources.MessageResource.CommandLine_UsageMessage_Options);
             Console.WriteLine("  -h, --help\t\t\t\t" + SoundProjectWaveExporterCafe.Resources.MessageResource.CommandLine_UsageMessage_Option_h);
@@ -529,7 +529,7 @@ namespace BraraTia.SoundMaker.Windows.Forms
         {
             if (serviceType == typeof(DocumentService))
             {
-                return new DocumentService(CreateDocumentServiceTraits2());
+                return new DocumentService(CreateCafeDocumentServiceTraits());
             }
 
             if (serviceType == typeof(SoundProjectService))
@@ -550,7 +550,7 @@ namespace BraraTia.SoundMaker.Windows.Forms
         /// <returns>アプリケーションの設定。</returns>
         protected override AppConfiguration CreateAppConfiguration()
         {
-            return new AppConfigurationWaveExpoter();
+            return new AppConfigurationWaveExporter();
         }
 
         /// <summary>
@@ -635,9 +635,9 @@ namespace BraraTia.SoundMaker.Windows.Forms
         /// ドキュメントサービスのトレイトを作成します。
         /// </summary>
         /// <returns>ドキュメントサービスのトレイト。</returns>
-        private IDocumentServiceTraits CreateDocumentServiceTraits2()
+        private IDocumentServiceTraits CreateCafeDocumentServiceTraits()
         {
-            var programNameType  = AssemblyEx.GetTitle(Assembly.GetEntryAssembly());
+            var programTitle = AssemblyEx.GetTitle(Assembly.GetEntryAssembly());
             var programVersion = Assembly.GetEntryAssembly().GetName().Version.ToString(3);
 
             var traits = new DocumentServiceTraits();
@@ -655,17 +655,17 @@ namespace BraraTia.SoundMaker.Windows.Forms
             // ドキュメントの書き込み
             traits.DocumentWriters.Add(new SoundProjectDocumentWriterCafe()
             {
-                ProductName = programNameType,
+                ProductName = programTitle,
                 ProductVersion = programVersion
             });
             traits.DocumentWriters.Add(new SoundSetDocumentWriterCafe()
             {
-                ProductName = programNameType,
+                ProductName = programTitle,
                 ProductVersion = programVersion
             });
             traits.DocumentWriters.Add(new BankDocumentWriterCafe()
             {
-                ProductName = programNameType,
+                ProductName = programTitle,
                 ProductVersion = programVersion
             });
 

@@ -9,7 +9,7 @@ namespace BraraTia.SoundMaker
     /// </summary>
     internal static class SeqFileReaderCafeExtension
     {
-        private const byte Command_MmlAllockTrack = 0xFE;
+        private const byte Command_MmlAllocTrack = 0xFE;
 
         /// <summary>
         /// 指定されたオフセットからアロケートトラックを実行するコマンドを取得します。
@@ -29,12 +29,12 @@ namespace BraraTia.SoundMaker
             var commandByte3 = Marshal.ReadByte( (System.IntPtr)( pointer + commandOffset + 2 ) );
 
             // コマンドが見つからなければすべてのトラックを割り当てる
-            if ( Command_MmlAllockTrack != commandByte1 )
+            if ( Command_MmlAllocTrack != commandByte1 )
             {
                 return 1;                            // AllocTrack
             }
 
-            // Allockトラックフラグを返す
+            // Allocトラックフラグを返す
             return 0x00000001u         | // AllocTrack
                    ( (uint)commandByte2 << 8 ) | // Channel High
                    ( commandByte3 );       // Channel Low

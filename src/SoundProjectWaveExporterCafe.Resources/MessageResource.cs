@@ -16,7 +16,7 @@ namespace SoundProjectWaveExporterCafe.Resources
         /// <summary>
         /// 引数が正しくない場合のメッセージです。
         /// </summary>
-        public static string CommandLine_ErrorMessage_Augments
+        public static string CommandLine_ErrorMessage_Arguments
         {
             get { return "Invalid arguments."; }
         }
@@ -40,7 +40,7 @@ namespace SoundProjectWaveExporterCafe.Resources
         /// <summary>
         /// 書き出しに失敗した場合のメッセージです。
         /// </summary>
-        public static string CommandLine_ErrorMessage_ExporterFaied
+        public static string CommandLine_ErrorMessage_ExporterFailed
         {
             get { return "Failed to export the waves."; }
         }
@@ -56,7 +56,7 @@ namespace SoundProjectWaveExporterCafe.Resources
         /// <summary>
         /// 引数の説明です。
         /// </summary>
-        public static string CommandLine_UsageMessage_Augments
+        public static string CommandLine_UsageMessage_Arguments
         {
             get { return "[options] <sound project file (.fspj)> ..."; }
         }

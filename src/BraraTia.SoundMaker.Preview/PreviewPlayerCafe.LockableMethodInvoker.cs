@@ -13,7 +13,7 @@ namespace BraraTia.SoundMaker.Preview
 {
     public partial class PreviewPlayerCafe
     {
-        private class LocableMethodInvoker
+        private class LockableMethodInvoker
         {
             private bool _locked = false;
 
@@ -35,9 +35,9 @@ namespace BraraTia.SoundMaker.Preview
                 }
             }
 
-            public bool Invoke(Delegate e)
+            public bool Invoke(Delegate method)
             {
-                return Invoke(e, null);
+                return Invoke(method, null);
             }
 
             public bool Invoke(Delegate method, params object[] args)
