@@ -18,7 +18,7 @@ namespace PreviewExample
     /// </summary>
     public static class Program
     {
-        private static readonly PreviewBankCafe[] _banks = new PreviewBankCafe[4];
+        private static readonly PreviewBankCafe[] _banks = new PreviewBankCafe[PreviewBankManagerCafe.BankCount];
         private static SeqVariableContainerCafe _syncTarget;
         private static string _syncLabel;
 

@@ -25,7 +25,7 @@ namespace BraraTia.SoundMaker.Preview.MCS.Tool.Sound
 
         public override UInt16 Size
         {
-            get { return(UInt16)( 12 + this.ItemsSize ); }
+            get { return(UInt16)( ToolSoundItemContainer.Size + this.ItemsSize ); }
         }
 
         private UInt16 ItemsSize
@@ -90,7 +90,7 @@ namespace BraraTia.SoundMaker.Preview.MCS.Tool.Sound
             header.Write(writer);
 
             ToolSoundItemContainer buffer = new ToolSoundItemContainer();
-            buffer.offsetForData = 12;
+            buffer.offsetForData = ToolSoundItemContainer.Size;
             buffer.itemCount = (UInt32)this._variableSets.Count;
             buffer.itemSize
                 = (UInt32)this._variableSets[0].GetWritableSize( true );

@@ -62,7 +62,7 @@ namespace BraraTia.SoundMaker.Preview.MCS.Tool.Sound
         {
             get
             {
-                return (UInt16)(( 56 ) * this._parameterSets.Count);
+                return (UInt16)(ToolSoundEffectCommonParameter.Size * this._parameterSets.Count);
             }
         }
         #endregion
@@ -127,9 +127,9 @@ namespace BraraTia.SoundMaker.Preview.MCS.Tool.Sound
 
             // アイテムコンテナのヘッダー
             ToolSoundItemContainer container = new ToolSoundItemContainer();
-            container.offsetForData = 12;
+            container.offsetForData = ToolSoundItemContainer.Size;
             container.itemCount = (UInt32)this._parameterSets.Count;
-            container.itemSize = (UInt32)( 56 );
+            container.itemSize = ToolSoundEffectCommonParameter.Size;
             container.Write(writer);
 
             // パラメータ

@@ -29,7 +29,7 @@ namespace BraraTia.SoundMaker.Preview.MCS.Tool.Sound
 
         public override UInt16 Size
         {
-            get { return 8; }
+            get { return ToolSoundOutputModeParameters.Size; }
         }
 
         public static void Send(

@@ -66,7 +66,7 @@ namespace BraraTia.SoundMaker.Preview.MCS.Tool.Sound
         /// </summary>
         public override UInt16 Size
         {
-            get { return 240; }
+            get { return ToolSoundPreviewPlayerParameter.Size; }
         }
         #endregion
 
@@ -213,7 +213,7 @@ namespace BraraTia.SoundMaker.Preview.MCS.Tool.Sound
                 = (int)this._previewPlayer.Paramters.FadeOutFrames;
             parameter.pauseFadeFrames
                 = (int)this._previewPlayer.Paramters.PauseFadeFrames;
-            for (int i = 0; i < 16; i++)
+            for (int i = 0; i < ToolSoundPreviewPlayerParameter.TrackCount; i++)
             {
                 parameter.tracksMute[i]
                     = !this._previewPlayer.Paramters.TracksParameter[i].Enabled;

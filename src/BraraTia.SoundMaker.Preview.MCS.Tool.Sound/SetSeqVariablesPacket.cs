@@ -69,7 +69,7 @@ namespace BraraTia.SoundMaker.Preview.MCS.Tool.Sound
             header.Write(writer);
 
             ToolSoundItemContainer buffer = new ToolSoundItemContainer();
-            buffer.offsetForData = 12;
+            buffer.offsetForData = ToolSoundItemContainer.Size;
             buffer.itemCount = (UInt32)this._variableSets.Count;
             buffer.itemSize
                 = (UInt32)this._variableSets[0].GetWritableSize( false );

@@ -503,7 +503,7 @@ namespace BraraTia.SoundMaker.Preview
         {
             get
             {
-                return 56;
+                return ToolSoundEffectCommonParameter.Size;
             }
         }
 

@@ -18,7 +18,7 @@ namespace BraraTia.SoundMaker.Preview
         /// </summary>
         public override uint Size
         {
-            get { return 56; }
+            get { return ToolSoundEffectCommonParameter.Size; }
         }
 
         /// <summary>

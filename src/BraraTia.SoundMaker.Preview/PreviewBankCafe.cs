@@ -13,7 +13,7 @@ namespace BraraTia.SoundMaker.Preview
         /// <summary>
         /// 無効なバンク番号を示す最大値です。
         /// </summary>
-        public const uint InvalidIndex = 4294967295;
+        public const uint InvalidIndex = uint.MaxValue;
 
         private PreviewBankManagerCafe parent;
 

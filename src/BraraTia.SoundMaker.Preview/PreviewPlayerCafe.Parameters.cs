@@ -587,8 +587,8 @@ namespace BraraTia.SoundMaker.Preview
                 set
                 {
                     if (value == _surroundPan) return;
-                    if (value < -2f) throw new ArgumentOutOfRangeException("value");
-                    if (value > 2f) throw new ArgumentOutOfRangeException("value");
+                    if (value < SurroundPanMin) throw new ArgumentOutOfRangeException("value");
+                    if (value > SurroundPanMax) throw new ArgumentOutOfRangeException("value");
                     _surroundPan = value;
                     DispatchEvent();
                 }
@@ -600,8 +600,8 @@ namespace BraraTia.SoundMaker.Preview
                 set
                 {
                     if (value == mainPan) return;
-                    if (value < -2f) throw new ArgumentOutOfRangeException("value");
-                    if (value > 2f) throw new ArgumentOutOfRangeException("value");
+                    if (value < MainPanMin) throw new ArgumentOutOfRangeException("value");
+                    if (value > MainPanMax) throw new ArgumentOutOfRangeException("value");
                     mainPan = value;
                     DispatchEvent();
                 }
@@ -613,8 +613,8 @@ namespace BraraTia.SoundMaker.Preview
                 set
                 {
                     if (value == mainSurroundPan) return;
-                    if (value < -2f) throw new ArgumentOutOfRangeException("value");
-                    if (value > 2f) throw new ArgumentOutOfRangeException("value");
+                    if (value < MainSurroundPanMin) throw new ArgumentOutOfRangeException("value");
+                    if (value > MainSurroundPanMax) throw new ArgumentOutOfRangeException("value");
                     mainSurroundPan = value;
                     DispatchEvent();
                 }
@@ -626,8 +626,8 @@ namespace BraraTia.SoundMaker.Preview
                 set
                 {
                     if (value == drcPan) return;
-                    if (value < -2f) throw new ArgumentOutOfRangeException("value");
-                    if (value > 2f) throw new ArgumentOutOfRangeException("value");
+                    if (value < DrcPanMin) throw new ArgumentOutOfRangeException("value");
+                    if (value > DrcPanMax) throw new ArgumentOutOfRangeException("value");
                     drcPan = value;
                     DispatchEvent();
                 }
@@ -639,8 +639,8 @@ namespace BraraTia.SoundMaker.Preview
                 set
                 {
                     if (value == drcSurroundPan) return;
-                    if (value < -2f) throw new ArgumentOutOfRangeException("value");
-                    if (value > 2f) throw new ArgumentOutOfRangeException("value");
+                    if (value < DrcSurroundPanMin) throw new ArgumentOutOfRangeException("value");
+                    if (value > DrcSurroundPanMax) throw new ArgumentOutOfRangeException("value");
                     drcSurroundPan = value;
                     DispatchEvent();
                 }

@@ -1065,7 +1065,7 @@ namespace BraraTia.SoundMaker.Preview
                 foreach (SeqVariableCafe item in variables.Variables)
                 {
                     if (item.Checked &&
-                        32768 != item.Value
+                        SeqVariableCafe.InvalidValue != item.Value
                         )
                     {
                         previewSound.SetLocalVariable((int)item.No, (short)item.Value);
@@ -1115,7 +1115,7 @@ namespace BraraTia.SoundMaker.Preview
                 foreach (SeqVariableCafe item in variables.Variables)
                 {
                     if (item.Checked &&
-                        32768 != item.Value
+                        SeqVariableCafe.InvalidValue != item.Value
                         )
                     {
                         previewSound.SetTrackVariable(

@@ -390,7 +390,7 @@ namespace BraraTia.SoundMaker.Preview
             foreach (SeqVariableCafe variable in variables.Variables)
             {
                 if (true == variable.Checked &&
-                    32768 != variable.Value)
+                    SeqVariableCafe.InvalidValue != variable.Value)
                 {
                     PreviewSequenceSoundCafe.SetGlobalVariable((int)variable.No, (short)variable.Value);
                 }

@@ -451,7 +451,7 @@ namespace BraraTia.SoundMaker.Preview
         /// </summary>
         public static Int16 GetGlobalVariable(Int32 varNo)
         {
-            if (varNo < 0 || 16 <= varNo)
+            if (varNo < 0 || VariableCount <= varNo)
             {
                 throw new ArgumentOutOfRangeException("varNo");
             }
@@ -464,7 +464,7 @@ namespace BraraTia.SoundMaker.Preview
         /// </summary>
         public static void SetGlobalVariable(Int32 varNo, Int16 var)
         {
-            if (varNo < 0 || 16 <= varNo)
+            if (varNo < 0 || VariableCount <= varNo)
             {
                 throw new ArgumentOutOfRangeException("varNo");
             }
@@ -710,7 +710,7 @@ namespace BraraTia.SoundMaker.Preview
         /// </summary>
         public Int16 GetLocalVariable(Int32 varNo)
         {
-            if (varNo < 0 || 16 <= varNo)
+            if (varNo < 0 || VariableCount <= varNo)
             {
                 throw new ArgumentOutOfRangeException("varNo");
             }
@@ -723,7 +723,7 @@ namespace BraraTia.SoundMaker.Preview
         /// </summary>
         public void SetLocalVariable(Int32 varNo, Int16 var)
         {
-            if (varNo < 0 || 16 <= varNo)
+            if (varNo < 0 || VariableCount <= varNo)
             {
                 throw new ArgumentOutOfRangeException("varNo");
             }
@@ -738,7 +738,7 @@ namespace BraraTia.SoundMaker.Preview
         /// </summary>
         public Int16 GetTrackVariable(Int32 trackNo, Int32 varNo)
         {
-            if (varNo < 0 || 16 <= varNo)
+            if (varNo < 0 || VariableCount <= varNo)
             {
                 throw new ArgumentOutOfRangeException("varNo");
             }
@@ -751,12 +751,12 @@ namespace BraraTia.SoundMaker.Preview
         /// </summary>
         public void SetTrackVariable(Int32 trackNo, Int32 varNo, Int16 var)
         {
-            if (trackNo < 0 || 16 <= trackNo)
+            if (trackNo < 0 || TrackCount <= trackNo)
             {
                 throw new ArgumentOutOfRangeException("trackNo");
             }
 
-            if (varNo < 0 || 16 <= varNo)
+            if (varNo < 0 || VariableCount <= varNo)
             {
                 throw new ArgumentOutOfRangeException("varNo");
             }
@@ -829,7 +829,7 @@ namespace BraraTia.SoundMaker.Preview
         /// </summary>
         private void ApplyVariables()
         {
-            for (Int32 varNo = 0; varNo < 16; varNo++)
+            for (Int32 varNo = 0; varNo < VariableCount; varNo++)
             {
                 if (_localVariables[varNo].Checked)
                 {
@@ -837,9 +837,9 @@ namespace BraraTia.SoundMaker.Preview
                 }
             }
 
-            for (Int32 trackNo = 0; trackNo < 16; trackNo++)
+            for (Int32 trackNo = 0; trackNo < TrackCount; trackNo++)
             {
-                for (Int32 varNo = 0; varNo < 16; varNo++)
+                for (Int32 varNo = 0; varNo < VariableCount; varNo++)
                 {
                     if (_trackVariables[trackNo, varNo].Checked)
                     {

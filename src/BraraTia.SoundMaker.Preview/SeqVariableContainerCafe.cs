@@ -78,11 +78,11 @@ namespace BraraTia.SoundMaker.Preview
             int size;
             if (withoutSeqVariables)
             {
-                size = 12;
+                size = ToolSoundSeqVariableContainerHeader.Size;
             }
             else
             {
-                size = 76;
+                size = ToolSoundSeqVariableContainer.Size;
             }
 
             return size;

@@ -159,8 +159,8 @@ namespace CafeTarget
             var fields = Enumerable.Range(0, ParameterNames.Length)
                 .Where(i => i == 0 || (IntegerParameters.Contains(i) ? p.I32(i * 4) : p.F32(i * 4)) != (ParametersDefaultOne.Contains(i) ? 1 : 0))
                 .Select(i => ParameterNames[i] + "=" + (IntegerParameters.Contains(i) ? p.I32(i * 4).ToString() : p.F32(i * 4).ToString("0.###")));
-            string mute = string.Concat(Enumerable.Range(0, 16).Select(i => p.Payload[160 + i] != 0 ? "1" : "0"));
-            string volume = string.Join(",", Enumerable.Range(0, 16).Select(i => p.F32(176 + i * 4).ToString("0.###")));
+            string mute = string.Concat(Enumerable.Range(0, Target.TrackCount).Select(i => p.Payload[160 + i] != 0 ? "1" : "0"));
+            string volume = string.Join(",", Enumerable.Range(0, Target.TrackCount).Select(i => p.F32(176 + i * 4).ToString("0.###")));
             Print("SetPreviewPlayerParameter {0} (others default)", string.Join(" ", fields));
             Print("  tracksMute={0} tracksVolume={1}", mute, volume);
 
