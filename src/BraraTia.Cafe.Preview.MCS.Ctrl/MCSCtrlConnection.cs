@@ -93,7 +93,7 @@ namespace BraraTia.Cafe.Preview.MCS.Ctrl
                 return;
             }
 
-            var header = (CommPacketHeader)new CtrlPacketHeader( Reader );
+            CommPacketHeader header = new CtrlPacketHeader( Reader );
             CtrlPacket readPacket = CreatePacket( header );
             if ( null != readPacket )
             {

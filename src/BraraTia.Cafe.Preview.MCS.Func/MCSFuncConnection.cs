@@ -41,7 +41,7 @@ namespace BraraTia.Cafe.Preview.MCS.Func
                 return;
             }
 
-			var header     = (CommPacketHeader)new FuncPacketHeader( Reader );
+			CommPacketHeader header = new FuncPacketHeader( Reader );
             var readPacket = FuncPacket.Create( header );
 
             if ( readPacket != null )

@@ -61,7 +61,7 @@ namespace BraraTia.Cafe.Preview.MCS.Ping
         public override void MainLoop()
         {
             // pingをもらったらpingを発行する
-            CommPacketHeader packetHeader = new CommPacketHeader((UInt32)_counter, 0);
+            CommPacketHeader packetHeader = new CommPacketHeader(_counter, 0);
             packetHeader.Write(this.Writer);
 
             System.Threading.Thread.Sleep(interval);

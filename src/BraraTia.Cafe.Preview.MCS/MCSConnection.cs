@@ -248,11 +248,10 @@ namespace BraraTia.Cafe.Preview.MCS
                     _comChannel = comChannel;
                     if ( _comChannel == null ) { return false; }
 
-                    var stream = (System.IO.Stream)null;
+                    System.IO.Stream stream;
                     if ( _comChannel is HostIOCafeChannel )
                     {
-                        var channel = ( _comChannel as HostIOCafeChannel );
-                        stream = channel.TcpClient.GetStream();
+                        stream = ( (HostIOCafeChannel)_comChannel ).TcpClient.GetStream();
                     }
                     else
                     {

@@ -16,7 +16,7 @@ namespace BraraTia.SoundMaker.Preview.MCS.Viewer
 
         public override ushort PacketType
         {
-            get { return (ushort)0x0348; }
+            get { return 0x0348; }
         }
 
         public override void Read( ProtocolSoundReader reader, CommPacketHeader header )

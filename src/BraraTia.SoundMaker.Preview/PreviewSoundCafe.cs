@@ -168,7 +168,7 @@ namespace BraraTia.SoundMaker.Preview
                 using (var bw = new BinaryWriter(File.Open(filePath, FileMode.Create)))
                 {
                     var blockAlign = (ushort)(sizeof(short) * channelCount);
-                    var bytesPerSec = (uint)(sampleRate * blockAlign);
+                    var bytesPerSec = sampleRate * blockAlign;
 
 #region .waveファイルヘッダー
 

@@ -80,8 +80,7 @@ namespace BraraTia.SoundMaker.Preview
             }
 
             // パラメータの反映
-            MCSSound sound = MCSSound.Instance;
-            sound.SetPreviewPlayerParameter();
+            MCSSound.Instance.SetPreviewPlayerParameter();
         }
     }
 
@@ -207,8 +206,7 @@ namespace BraraTia.SoundMaker.Preview
 
             _target.Add(_parent.Settings.SyncTargetVariables);
             
-            MCSSound sound = MCSSound.Instance;
-            sound.GetSeqVariables(_parent.Settings.SyncTargetVariables);
+            MCSSound.Instance.GetSeqVariables(_parent.Settings.SyncTargetVariables);
         }
     }
 

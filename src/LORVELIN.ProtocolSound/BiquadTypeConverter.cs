@@ -12,7 +12,7 @@ namespace LORVELIN.ProtocolSound
         /// </summary>
         public static ToolSoundBiquadType ConvertToToolSoundBiquadType(BiquadType biquadType)
         {
-            return (ToolSoundBiquadType)(int)biquadType;
+            return (ToolSoundBiquadType)biquadType;
         }
     }
 }
