@@ -1,5 +1,5 @@
 // Stand-in: 外部ツール LORVELIN_SequenceConverter.exe (テキストシーケンスをバイナリシーケンスに変換) の代替です。
-// 書式は README の「シーケンスの書式」を参照してください。
+// 書式は README の「Sequence formats (text and binary)」を参照してください。
 
 using System;
 using System.Collections.Generic;

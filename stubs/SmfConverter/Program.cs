@@ -1,6 +1,6 @@
 // Stand-in: 外部ツール LORVELIN_SmfConverter.exe (標準 MIDI ファイルをテキストシーケンスに変換) の代替です。
 // フォーマット 0/1 のノート (ベロシティと長さ)、プログラムチェンジ、テンポを、使われている MIDI チャンネルごとの
-// トラックに書き出します。書式は README の「シーケンスの書式」を参照してください。
+// トラックに書き出します。書式は README の「Sequence formats (text and binary)」を参照してください。
 
 using System;
 using System.Collections.Generic;

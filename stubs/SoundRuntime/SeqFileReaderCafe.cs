@@ -1,5 +1,5 @@
 // Stand-in: Cafe サウンドランタイムのシーケンスファイルリーダー (BraraTia.SoundRuntime.SeqFileReaderCafe) の代替です。
-// LORVELIN_SequenceConverter の代替が作るバイナリシーケンス (README「シーケンスの書式」) を読みます。
+// LORVELIN_SequenceConverter の代替が作るバイナリシーケンス (README「Sequence formats (text and binary)」) を読みます。
 
 using System;
 using System.Runtime.InteropServices;
